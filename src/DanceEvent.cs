@@ -1,0 +1,130 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Adds an end-of-clip event to each dance clip and forwards it through onEnd so the next routine
+/// can be started.
+/// </summary>
+public class DanceEvent : MonoBehaviour
+{
+    /// <summary>
+    /// These flags are static because AnimationClip.AddEvent changes the shared clip asset. Adding
+    /// again when another instance starts would fire OnDanceEnd more than once per clip.
+    /// </summary>
+    private static bool animalRedAdded;
+    private static bool animalDarkAdded;
+    private static bool animalLeaderAdded = false;
+    public UnityEvent onEnd = new UnityEvent();
+
+    public UnityEvent OnEnd
+    {
+        get
+        {
+            return onEnd;
+        }
+    }
+
+    void Start()
+    {
+        AddAnimationEvent();
+    }
+    void Update()
+    {
+
+    }
+    private void AddAnimationEvent()
+    {
+        switch (gameObject.name)
+        {
+            case "meangirl_lead":
+                if (animalLeaderAdded)
+                {
+                    return;
+                }
+                animalLeaderAdded = true;
+                // The lead has 6 hairstyles × 12 dances = 72 clips, named for example
+                // "meangirl_lead_dancing_001_hairstyle1".
+                for (int i = 0; i < 6; i++)
+                {
+                    for (int j = 0; j < 12; j++)
+                    {
+                        string s = "meangirl_lead_dancing_";
+                        string s_part1 = string.Format("{0}", (j + 1).ToString("D3"));
+                        s = s + s_part1 + "_hairstyle" + (i + 1);
+                        Debug.Log("animationName: " + s);
+                        AddAnimationEvent(GetComponent<Animator>(), s, -1, "OnDanceEnd");
+                    }
+                }
+                break;
+            case "meangirl_lead_dark":
+                if (animalDarkAdded)
+                {
+                    return;
+                }
+                animalDarkAdded = true;
+                for (int i = 0; i < 12; i++)
+                {
+                    string s = "meangirl_dark_dancing_";
+                    string s_part1 = string.Format("{0}", (i + 1).ToString("D3"));
+                    s = s + s_part1;
+                    Debug.Log("animationName: " + s);
+                    AddAnimationEvent(GetComponent<Animator>(), s, -1, "OnDanceEnd");
+                }
+                break;
+            case "meangirl_lead_red":
+                if (animalRedAdded)
+                {
+                    return;
+                }
+                animalRedAdded = true;
+                // The red variant looks up the same "meangirl_dark_dancing_" clip names as the
+                // dark one. Each variant has its own flag, so a shared clip can receive two
+                // events.
+                for (int i = 0; i < 12; i++)
+                {
+                    string s = "meangirl_dark_dancing_";
+                    string s_part1 = string.Format("{0}", (i + 1).ToString("D3"));
+                    s = s + s_part1;
+                    Debug.Log("animationName: " + s);
+                    AddAnimationEvent(GetComponent<Animator>(), s, -1, "OnDanceEnd");
+                }
+                break;
+            default:
+                break;
+        }
+    }
+    /// <summary>
+    /// A negative time puts the event at the clip's length, which is its last frame. Every clip
+    /// with a matching name gets the event; no match adds nothing.
+    /// </summary>
+    private void AddAnimationEvent(Animator animator, string name, float time, string animalEvent)
+    {
+        for (int i = 0; i < animator.runtimeAnimatorController.animationClips.Length; i++)
+        {
+            if (animator.runtimeAnimatorController.animationClips[i].name == name)
+            {
+                AnimationClip clipToAddEvent = animator.runtimeAnimatorController.animationClips[i];
+                AnimationEvent newEvent = new AnimationEvent();
+                if (time < 0)
+                {
+                    newEvent.time = clipToAddEvent.length;
+                }
+                else
+                {
+                    newEvent.time = time;
+                }
+                newEvent.functionName = animalEvent;
+                clipToAddEvent.AddEvent(newEvent);
+            }
+        }
+    }
+    public void OnDanceEnd()
+    {
+        Debug.Log("OnDanceEnd: ");
+        //通知播放下一个
+        if (onEnd!=null)
+        {
+            onEnd.Invoke();
+        }
+    }
+}
