@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Bones2D;
 using UnityEngine;
-using DragonBonesProject;
 
 public class MakeupPlayer : Player
 {

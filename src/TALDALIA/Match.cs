@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Common.Tools;
 namespace TALDALIA{
 /// <summary>
 /// Runs the competition in order: rehearsal, stage decoration, countdown, recorded dance, then

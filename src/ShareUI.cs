@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The photo dialog; it shares the image at shareImgPath.
+/// </summary>
+public class ShareUI : MonoBehaviour
+{
+    public string shareImgPath;
+}
