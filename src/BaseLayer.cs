@@ -144,10 +144,7 @@ public class BaseLayer : MonoBehaviour
 
     protected void HideBox(GameObject box)
     {
-        box.GetComponent<RectTransform>().DOAnchorPosX(-1000f, 1f).OnComplete(() =>
-        {
-            box.SetActive(false);
-        });
+        box.GetComponent<RectTransform>().DOAnchorPosX(-1000f, 1f);
     }
 
     /// <summary>

@@ -11,7 +11,6 @@ public class DanceEvent : MonoBehaviour
     /// These flags are static because AnimationClip.AddEvent changes the shared clip asset. Adding
     /// again when another instance starts would fire OnDanceEnd more than once per clip.
     /// </summary>
-    private static bool animalRedAdded;
     private static bool animalDarkAdded;
     private static bool animalLeaderAdded = false;
     public UnityEvent onEnd = new UnityEvent();
@@ -72,14 +71,13 @@ public class DanceEvent : MonoBehaviour
                 }
                 break;
             case "meangirl_lead_red":
-                if (animalRedAdded)
+                if (animalDarkAdded)
                 {
                     return;
                 }
-                animalRedAdded = true;
+                animalDarkAdded = true;
                 // The red variant looks up the same "meangirl_dark_dancing_" clip names as the
-                // dark one. Each variant has its own flag, so a shared clip can receive two
-                // events.
+                // dark one and shares its flag, so a shared clip gets one event.
                 for (int i = 0; i < 12; i++)
                 {
                     string s = "meangirl_dark_dancing_";

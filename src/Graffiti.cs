@@ -83,8 +83,6 @@ public class Graffiti : BaseLayer {
 
         AddDragActions( mop );
         InteractionUtile.instance.DisableDragAndCollider( mop );
-        // Drag handlers are wired up for each trash piece here and again in the loop below. Each
-        // SpriteDrag event will therefore call its handler twice.
         for(int i = 0; i < trash.Length; ++i) {
             AddDragActions( trash[i] );
             InteractionUtile.instance.DisableDragAndCollider( trash[i] );
@@ -94,10 +92,6 @@ public class Graffiti : BaseLayer {
         InteractionUtile.instance.DisableDragAndCollider( towel );
         AddDragActions( cleaner );
         InteractionUtile.instance.DisableDragAndCollider( cleaner );
-
-        for(int i = 0; i < trash.Length; ++i) {
-            AddDragActions( trash[i] );
-        }
 
         // Init is delayed 0.1 s and not run here. The reason for the delay is not visible in this
         // file.

@@ -89,14 +89,14 @@ public class MakeUp : Performance
 		{
 			SetPositonX(redGirl.transform, -1f);
 			Say(redGirl, "makeup 1", dialogRed, "meangirl_dark_makeup");
-			GameObject.DestroyImmediate(darkGirl);
+			GameObject.DestroyImmediate(darkGirl.gameObject);
 		}
 		else
 		{
 			Say(darkGirl, "makeup 2", dialogDark, "meangirl_dark_makeup");
 
 			SetPositonX(darkGirl.transform, -1f);
-			GameObject.DestroyImmediate(redGirl);
+			GameObject.DestroyImmediate(redGirl.gameObject);
 		}
 
 	}

@@ -194,6 +194,12 @@ public class MakeupPlayer : Player
 		{
 			if (Input.GetMouseButton(0))
 			{
+				// A new stroke on a part that is not being painted starts its painting.
+				if (!started && Input.GetMouseButtonDown(0))
+				{
+					started = true;
+					OnPaintStart();
+				}
 				// The mouth paints two halves at once, so each frame both slots of the arrays get
 				// the pen position; the other parts leave slot 1 null and it is skipped.
 				for (int i = 0; i < painter.Length; i++)

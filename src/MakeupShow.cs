@@ -106,8 +106,7 @@ public class MakeupShow : Player {
 				ChangeBrow(pSortName,pItemIndex);
                 break;
 			case "eyeline":
-				// The "eyeline" choice writes to the eyeshadow object, not to the eyeline object.
-				eyeshadow.GetComponent<DynamicAsset>().url = GetMakeupPath(pSortName, pItemIndex);
+				eyeline.GetComponent<DynamicAsset>().url = GetMakeupPath(pSortName, pItemIndex);
                 break;
 			case "eyeshadow":
 				ChangeEyeshadow(pSortName, pItemIndex);

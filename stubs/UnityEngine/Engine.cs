@@ -28,6 +28,7 @@ namespace UnityEngine
         internal static bool pressed, pressedDown, releasedUp;
         internal static Vector3 pointer;
         internal static string pendingScene;
+        static bool stepping;
 
         /// <summary>Per-frame work of the engine's parts and plug-ins (tweens, sound).</summary>
         internal static event Action Ticking;
@@ -37,31 +38,38 @@ namespace UnityEngine
         /// animators, tweens, LateUpdate, end-of-frame coroutines, then destroys and scene loads.</summary>
         public static void Step(int frames = 1)
         {
-            for (int n = 0; n < frames; n++)
+            stepping = true;
+            try
             {
-                if (pendingScene != null) LoadPendingScene();
-                frame++;
-                time = frame * (double)FrameTime;
-                foreach (MonoBehaviour mb in Behaviours())
+                for (int n = 0; n < frames; n++)
                 {
-                    if (!mb.started && mb.isActiveAndEnabled && !mb.destroyed) { mb.started = true; CallMessage(mb, "Start"); }
+                    frame++;
+                    time = frame * (double)FrameTime;
+                    foreach (MonoBehaviour mb in Behaviours())
+                    {
+                        if (!mb.started && mb.isActiveAndEnabled && !mb.destroyed) { mb.started = true; CallMessage(mb, "Start"); }
+                    }
+                    Physics2D.UpdateContacts(ref contacts);
+                    SendMouseMessages();
+                    foreach (MonoBehaviour mb in Behaviours()) if (mb.isActiveAndEnabled && !mb.destroyed) CallMessage(mb, "Update");
+                    RunInvokes();
+                    ResumeRoutines(false);
+                    foreach (GameObject go in SceneObjects())
+                    {
+                        foreach (Animator animator in go.GetComponents<Animator>()) animator.Advance(FrameTime);
+                        foreach (AudioSource source in go.GetComponents<AudioSource>()) source.Advance(FrameTime);
+                    }
+                    if (Ticking != null) Ticking();
+                    foreach (MonoBehaviour mb in Behaviours()) if (mb.isActiveAndEnabled && !mb.destroyed) CallMessage(mb, "LateUpdate");
+                    ResumeRoutines(true);
+                    DestroyDue();
+                    if (pendingScene != null) LoadPendingScene();
+                    pressedDown = releasedUp = false;
                 }
-                Physics2D.UpdateContacts(ref contacts);
-                SendMouseMessages();
-                foreach (MonoBehaviour mb in Behaviours()) if (mb.isActiveAndEnabled && !mb.destroyed) CallMessage(mb, "Update");
-                RunInvokes();
-                ResumeRoutines(false);
-                foreach (GameObject go in SceneObjects())
-                {
-                    foreach (Animator animator in go.GetComponents<Animator>()) animator.Advance(FrameTime);
-                    foreach (AudioSource source in go.GetComponents<AudioSource>()) source.Advance(FrameTime);
-                }
-                if (Ticking != null) Ticking();
-                foreach (MonoBehaviour mb in Behaviours()) if (mb.isActiveAndEnabled && !mb.destroyed) CallMessage(mb, "LateUpdate");
-                ResumeRoutines(true);
-                DestroyDue();
-                if (pendingScene != null) LoadPendingScene();
-                pressedDown = releasedUp = false;
+            }
+            finally
+            {
+                stepping = false;
             }
         }
 
@@ -114,18 +122,28 @@ namespace UnityEngine
                 Debug.Log("click " + go.name + ": blocked by " + (hit == null ? "nothing to hit" : hit.name));
                 return false;
             }
-            for (Transform t = hit.transform; t != null; t = t.parent)
+            // The tap is part of a frame: a scene it loads comes at the end of the next one.
+            bool wasStepping = stepping;
+            stepping = true;
+            try
             {
-                IPointerClickHandler[] handlers = t.gameObject.GetComponents<IPointerClickHandler>();
-                if (handlers.Length == 0) continue;
-                var data = new PointerEventData { pointerPress = t.gameObject, position = center };
-                foreach (IPointerClickHandler h in handlers)
+                for (Transform t = hit.transform; t != null; t = t.parent)
                 {
-                    var b = h as Behaviour;
-                    if (b != null && !b.isActiveAndEnabled) continue;
-                    Call(h, typeof(IPointerClickHandler).GetMethod("OnPointerClick"), new object[] { data });
+                    IPointerClickHandler[] handlers = t.gameObject.GetComponents<IPointerClickHandler>();
+                    if (handlers.Length == 0) continue;
+                    var data = new PointerEventData { pointerPress = t.gameObject, position = center };
+                    foreach (IPointerClickHandler h in handlers)
+                    {
+                        var b = h as Behaviour;
+                        if (b != null && !b.isActiveAndEnabled) continue;
+                        Call(h, typeof(IPointerClickHandler).GetMethod("OnPointerClick"), new object[] { data });
+                    }
+                    break;
                 }
-                break;
+            }
+            finally
+            {
+                stepping = wasStepping;
             }
             return true;
         }
@@ -297,6 +315,13 @@ namespace UnityEngine
                 doomed.Remove(entry);
                 if (entry.Key) entry.Key.DestroyNow();
             }
+        }
+
+        /// <summary>During a frame the scene changes at its end; between frames, at once.</summary>
+        internal static void LoadScene(string name)
+        {
+            pendingScene = name;
+            if (!stepping) LoadPendingScene();
         }
 
         static void LoadPendingScene()

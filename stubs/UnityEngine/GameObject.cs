@@ -86,13 +86,14 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        /// <summary>This object is always searched; its children only while active, unless asked.</summary>
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            if (!includeInactive && !activeInHierarchy) return default(T);
             object own = GetComponent(typeof(T));
             if (own != null) return (T)own;
             foreach (Transform child in transform.children)
             {
+                if (!includeInactive && !child.gameObject.activeSelf) continue;
                 T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null) return found;
             }

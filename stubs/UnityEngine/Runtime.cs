@@ -44,6 +44,7 @@ namespace UnityEngine
         internal static void Log(string message, string trace, LogType type)
         {
             Console.WriteLine(type == LogType.Log ? message : type + ": " + message);
+            if (type == LogType.Exception) Console.WriteLine(trace);
             if (logMessageReceived != null) logMessageReceived(message, trace, type);
         }
     }
@@ -150,7 +151,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             Debug.Log("LoadScene: " + sceneName);
-            Engine.pendingScene = sceneName;
+            Engine.LoadScene(sceneName);
         }
 
         internal static void Build(string sceneName)
