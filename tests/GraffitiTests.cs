@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -75,7 +76,8 @@ public class GraffitiTests
         Assert.True(Progress("wall/brokwall_1") >= 0.5f && Progress("wall/brokwall_2") >= 0.5f);
         Play.Wait(1.1f);
         Assert.True(Play.Find("trash_1/arrow").activeSelf);
-        Play.Drag(480, 81, 330, 108);
+        List<string> log = Play.Logged(() => Play.Drag(480, 81, 330, 108));
+        Assert.Single(log, m => m.Contains("comb_pick"));
         Play.Wait(2);
         Assert.Null(GameObject.Find("trash_1"));
         Assert.True(Play.Find("mop").transform.position.x > 10);

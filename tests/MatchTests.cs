@@ -25,19 +25,13 @@ public class MatchTests
     [Fact]
     public void TheDancersPlayTheirSixClipsInOrderEachEndStartingTheNext()
     {
-        var ends = new List<string>();
-        Application.LogCallback count = (message, trace, type) =>
-        {
-            if (message.StartsWith("OnDanceEnd")) ends.Add(message);
-        };
         StartDance(() =>
         {
             GameData.instance.hairStyle = "3";
             GameData.instance.danceList = new List<int> { 1, 5, 12, 3, 7, 2 };
         });
         var played = new Dictionary<string, List<string>>();
-        Application.logMessageReceived += count;
-        try
+        List<string> log = Play.Logged(() =>
         {
             for (int frame = 0; frame < 500 && !Play.Find("Canvas/PreviewBox").activeSelf; frame++)
             {
@@ -49,16 +43,12 @@ public class MatchTests
                 }
                 Engine.Step();
             }
-        }
-        finally
-        {
-            Application.logMessageReceived -= count;
-        }
+        });
         Assert.Equal(new[] { "001_hairstyle4", "005_hairstyle3", "012_hairstyle3", "003_hairstyle3", "007_hairstyle3", "002_hairstyle3" },
             played["meangirl_lead"].ConvertAll(c => c.Replace("meangirl_lead_dancing_", "")));
         Assert.Equal(new[] { "001", "005", "012", "003", "007", "002" },
             played["meangirl_lead_red"].ConvertAll(c => c.Replace("meangirl_dark_dancing_", "")));
-        Assert.Equal(18, ends.Count);
+        Assert.Equal(18, log.FindAll(m => m.StartsWith("OnDanceEnd")).Count);
         Assert.Equal(0f, Play.Get<Animator>("Match/MatchPlayer/meangirl_lead_dark").speed);
         Assert.Equal(1f, Play.Get<Slider>("Canvas/MatchPlayerUI/VcrProcessBox/Slider").value);
     }
@@ -95,20 +85,20 @@ public class MatchTests
     [Fact]
     public void OnAPhoneTheSharePlugInConvertsAndSavesTheVideo()
     {
-        var log = new List<string>();
-        Application.LogCallback keep = (message, trace, type) => log.Add(message);
         Application.platform = RuntimePlatform.Android;
-        Application.logMessageReceived += keep;
+        List<string> log;
         try
         {
-            StartDance();
-            Play.Wait(19);
-            Play.Click("Canvas/PreviewBox/btnSave");
-            Play.Wait(5);
+            log = Play.Logged(() =>
+            {
+                StartDance();
+                Play.Wait(19);
+                Play.Click("Canvas/PreviewBox/btnSave");
+                Play.Wait(5);
+            });
         }
         finally
         {
-            Application.logMessageReceived -= keep;
             Application.platform = RuntimePlatform.LinuxPlayer;
         }
         int convert = log.FindIndex(m => m.Contains("Avi2Mp4") && m.Contains(GameData.instance.getVideoSaveDir(0)));

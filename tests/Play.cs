@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -40,6 +41,25 @@ static class Play
     {
         Assert.True(Engine.Click(Find(path)), "click " + path);
         Engine.Step();
+    }
+
+    /// <summary>
+    /// The game's log while the action runs.
+    /// </summary>
+    public static List<string> Logged(System.Action action)
+    {
+        var log = new List<string>();
+        Application.LogCallback keep = (message, trace, type) => log.Add(message);
+        Application.logMessageReceived += keep;
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Application.logMessageReceived -= keep;
+        }
+        return log;
     }
 
     public static void Wait(float seconds)
