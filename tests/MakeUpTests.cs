@@ -96,6 +96,13 @@ public class MakeUpTests
         {
             Assert.False(Play.Find("Canvas/BtnLevelOk").activeSelf);
             Open(sort);
+            if (sort == "hair")
+            {
+                Play.Click(Items + "2");
+                Assert.True(Play.Find("meangirl_lead/slots/hair1_front/hair2_front").activeSelf);
+                Assert.False(Play.Find("meangirl_lead/slots/hair1_front/hair1_front").activeSelf);
+                Assert.Equal("meangirl_lead_breath_hairstyle2", Play.Get<Animator>("meangirl_lead").currentClip.name);
+            }
             Play.Click("Canvas/ItemBox/btnOk");
             Play.Wait(1.5f);
             Assert.True(Play.Find(Sort + sort + "/tick").activeSelf);

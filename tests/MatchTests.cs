@@ -30,6 +30,13 @@ public class MatchTests
             GameData.instance.hairStyle = "3";
             GameData.instance.danceList = new List<int> { 1, 5, 12, 3, 7, 2 };
         });
+        Assert.Equal(new Color(1, 0, 216 / 255f), Play.Get<TrailRenderer>("Match/MatchPlayer/meangirl_lead/trail1").startColor);
+        Play.Wait(1);
+        Play.Click("Canvas/MatchPlayerUI/ItemBox/ScrollRect/Items/0");
+        Play.Click("Canvas/MatchPlayerUI/ItemBox/ScrollRect/Items/1");
+        AudioSource[] cheers = Array.FindAll(GameObject.Find("AudioManager").GetComponents<AudioSource>(),
+            s => s.isPlaying && s.clip != null && s.clip.name.Contains("CHEERS"));
+        Assert.Equal("CHEERS2", Assert.Single(cheers).clip.name[^7..]);
         var played = new Dictionary<string, List<string>>();
         List<string> log = Play.Logged(() =>
         {
