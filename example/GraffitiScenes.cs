@@ -60,7 +60,7 @@ public static partial class Scenes
         graffiti.finger.SetActive(false);
         graffiti.capturer = Capturer();
 
-        Transform canvas = GameCanvas();
+        Transform canvas = Canvas("Canvas", 0);
         graffiti.topItems = TopItems(canvas, graffiti.OnBtnMap, graffiti.OnBtnTakePhoto);
         ScoreBar(graffiti.topItems, out graffiti.scoreSlider, out graffiti.scoreLabel, out graffiti.scoreStar);
 

@@ -45,7 +45,7 @@ public static partial class Scenes
         makeUp.capturer = Capturer();
         makeUp.capturer.gameObject.SetActive(false);
 
-        Transform canvas = GameCanvas();
+        Transform canvas = Canvas("Canvas", 0);
         makeUp.topItems = TopItems(canvas, makeUp.OnBtnMap, makeUp.OnBtnTakePhoto);
         ScoreBar(makeUp.topItems, out makeUp.scoreSlider, out makeUp.scoreLabel, out makeUp.scoreStar);
 

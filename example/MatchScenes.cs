@@ -62,7 +62,7 @@ public static partial class Scenes
         match.capturer = Capturer();
         match.capturer.gameObject.SetActive(false);
 
-        Transform canvas = GameCanvas();
+        Transform canvas = Canvas("Canvas", 0);
         match.topItems = TopItems(canvas, match.OnBtnMap, match.OnBtnTakePhoto);
 
         // The UI panels also wait below the screen.

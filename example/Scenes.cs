@@ -224,14 +224,6 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The UI canvas of a game scene, with its pop-up layer ShopCanvas that AddTop puts last.
-    /// </summary>
-    static Transform GameCanvas()
-    {
-        return Canvas("Canvas", 0);
-    }
-
-    /// <summary>
     /// Puts the loading cover, then the pop-up layer, on top of what the canvas holds.
     /// </summary>
     static GameObject AddTop(Transform canvas)
@@ -280,8 +272,7 @@ public static partial class Scenes
     /// </summary>
     static RectTransform SideBox(string name, Transform canvas)
     {
-        RectTransform box = Anchor(Ui(name, canvas, -1000, 0, 140, 500), 0, 0.5f);
-        return box;
+        return Anchor(Ui(name, canvas, -1000, 0, 140, 500), 0, 0.5f);
     }
 
     /// <summary>

@@ -41,7 +41,7 @@ namespace UnityEngine
         int plays;
 
         public AnimationClip currentClip { get; private set; }
-        public float clipTime { get; private set; }
+        float clipTime;
 
         public void Play(string stateName)
         {

@@ -131,7 +131,7 @@ namespace UnityEngine
                 {
                     IPointerClickHandler[] handlers = t.gameObject.GetComponents<IPointerClickHandler>();
                     if (handlers.Length == 0) continue;
-                    var data = new PointerEventData { pointerPress = t.gameObject, position = center };
+                    var data = new PointerEventData();
                     foreach (IPointerClickHandler h in handlers)
                     {
                         var b = h as Behaviour;
@@ -432,12 +432,7 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour owner, string name)
         {
-            invokes.RemoveAll(i => (object)i.owner == owner && (name == null || i.name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return invokes.Exists(i => (object)i.owner == owner && i.name == name);
+            invokes.RemoveAll(i => (object)i.owner == owner && i.name == name);
         }
 
         static void RunInvokes()

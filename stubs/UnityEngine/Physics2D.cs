@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
-
         internal virtual Rect WorldBounds() { return new Rect(transform.position, Vector2.zero); }
     }
 

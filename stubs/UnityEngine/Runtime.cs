@@ -24,9 +24,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 960;
-        public static int height { get; private set; } = 540;
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+        public static int width { get { return 960; } }
+        public static int height { get { return 540; } }
     }
 
     public enum RuntimePlatform { LinuxPlayer, OSXEditor, WindowsEditor, Android, IPhonePlayer }

@@ -24,7 +24,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
         internal override void OwnListeners() { calls = new List<UnityAction>(calls); }
@@ -42,17 +41,13 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }
 
     public class PointerEventData
     {
-        public GameObject pointerPress;
-        public Vector2 position;
     }
 
     public class UIBehaviour : MonoBehaviour { }
@@ -130,9 +125,9 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>One toggle of a group is on; clicking it again leaves it on.</summary>
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
     }
 
     /// <summary>Turning one toggle of a group on turns the others of the group off.</summary>
@@ -163,7 +158,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (!interactable || on && group != null && !group.allowSwitchOff) return;
+            if (!interactable || on && group != null) return;
             isOn = !isOn;
         }
     }
