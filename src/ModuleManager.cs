@@ -11,9 +11,9 @@ public class ModuleManager
     public string module = "common";
 
     /// <summary>
-    /// The competition enters without statistics; the others pass nothing for it.
+    /// Only the competition passes false for flag; it enters its module all the same.
     /// </summary>
-    public void EnterModule(string name, bool statistics = true)
+    public void EnterModule(string name, bool flag = true)
     {
         module = name;
         Debug.Log("EnterModule: " + name);

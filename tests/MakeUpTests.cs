@@ -91,6 +91,7 @@ public class MakeUpTests
     public void OkTicksTheOpenedSortsAndOnceAllAreOpenedTheLevelEndsAtTheMap()
     {
         Start();
+        Assert.True(GameObject.Find("meangirl_dark") == null ^ GameObject.Find("meangirl_red") == null);
         string[] sorts = { "brow", "eyeline", "eyeshadow", "eyelash", "blusher", "mouth", "pupil", "hair" };
         foreach (string sort in sorts)
         {
