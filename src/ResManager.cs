@@ -28,20 +28,9 @@ public class ResManager
         }
     }
 
-    static ResManager manager;
-    readonly Dictionary<string, Texture2D> loaded = new Dictionary<string, Texture2D>();
+    public static readonly ResManager Instance = new ResManager();
 
-    public static ResManager Instance
-    {
-        get
-        {
-            if (manager == null)
-            {
-                manager = new ResManager();
-            }
-            return manager;
-        }
-    }
+    readonly Dictionary<string, Texture2D> loaded = new Dictionary<string, Texture2D>();
 
     /// <summary>
     /// Calls back at once with the asset and its texture, or with null when the file is missing.
