@@ -69,13 +69,12 @@ public static partial class Scenes
         graffiti.sortParent = List("SortScrollRect", "Sort", sortBox, 120, 400, new Vector2(100, 60));
         SortToggles(graffiti.sortParent, null, "c", "graffiti", "pattern", "aerosol");
 
-        // OnClickSubItem measures the sub-items against this view too, so it is tall enough to span them.
         RectTransform itemBox = SideBox("ItemBox", canvas);
         graffiti.itemBox = itemBox;
-        graffiti.itemsParent = List("ScrollRect", "Items", itemBox, 120, 460, new Vector2(100, 100));
+        graffiti.itemsParent = List("ScrollRect", "Items", itemBox, 120, 360, new Vector2(100, 100));
         graffiti.scrollRect = graffiti.itemsParent.parent;
-        Btn("btnTop", itemBox, 0, 245, 60, 20, graffiti.OnBtnTop);
-        Btn("btnBottom", itemBox, 0, -245, 60, 20, graffiti.OnBtnBottom);
+        Btn("btnTop", itemBox, 0, 230, 60, 30, graffiti.OnBtnTop);
+        Btn("btnBottom", itemBox, 0, -230, 60, 30, graffiti.OnBtnBottom);
         graffiti.btnSortOk = Btn("btnOk", itemBox, 120, 200, 60, 40, graffiti.OnOk);
 
         RectTransform subItemBox = Anchor(Ui("SubItemBox", canvas, 0, -1000, 500, 120), 0.5f, 0);

@@ -255,6 +255,8 @@ public static partial class Scenes
         RectTransform dialog = Ui("PhotoPreview", canvas, 0, 0, 600, 400, typeof(Image), typeof(ShareUI));
         Image photo = Picture("photo", Picture("bg", dialog, 0, 20, 560, 320).transform, 0, 0, 540, 300);
         photo.sprite = Blank("photo placeholder");
+        // The placeholder is the project's art, an asset, as in the scene.
+        Resources.Register("ui/photo placeholder", photo.sprite.texture);
         Btn("btnClose", dialog, 260, 170, 60, 60, b => dialog.gameObject.SetActive(false));
         dialog.gameObject.SetActive(false);
         return dialog.gameObject;

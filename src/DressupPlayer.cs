@@ -528,6 +528,7 @@ public class DressupPlayer : Player
 
     void ChangeShoes(int index)
     {
+        bool effectPlayed = false;
         for (int i = 0; i < 3; i++)
         {
             int index_i = i + 1;
@@ -541,10 +542,12 @@ public class DressupPlayer : Player
             else if (index_i == 3)
                 smartIndex = 2;
 
-            // Each pass on the left shoe has a callback, so one shoe change can trigger the effect
-            // up to three times.
+            // Each pass on the left shoe has a callback; the first part loaded plays the effect,
+            // once a change.
             ChangeClothByFrame(path, armature, "shoes_l_" + smartIndex, () =>
             {
+                if (effectPlayed) return;
+                effectPlayed = true;
                 Transform parentNode = armature.transform.Find("slots/shoes_l_1");
                 OnChangeEnd(parentNode);
             });

@@ -265,9 +265,8 @@ public class Graffiti : BaseLayer {
 
         Texture2D tex1 = photoPreView.transform.Find("bg/photo").GetComponent<Image>().sprite.texture;
         // The old preview texture is destroyed before it is replaced, so repeated photos do not
-        // pile up textures in memory. This assumes the preview sprite's texture is always one made
-        // here.
-        DestroyImmediate(tex1, true);
+        // pile up textures in memory. The placeholder's texture is an asset and is left alone.
+        DestroyImmediate(tex1);
         Sprite sprite = Sprite.Create(tex, new Rect(Vector2.zero, new Vector2(tex.width, tex.height)), new Vector2(0.5f, 0.5f));  
         photoPreView.transform.Find("bg/photo").GetComponent<Image>().sprite = sprite;
         string path = GameData.instance.getPhotoSaveToSharePath();
@@ -990,8 +989,7 @@ public class Graffiti : BaseLayer {
         // zero-based sub-item index to Decorate.
         int itemIndex = int.Parse(clickedItem.name);
         int index = itemIndex;
-        // Visibility is measured against the main scrollRect, not subScrollRect.
-        if ( FullVisibleV( clickedItem.transform, scrollRect ) && IapManagerBase.instance.CheckRights( GameData.instance.subItemType, index )) {
+        if ( FullVisibleV( clickedItem.transform, subScrollRect ) && IapManagerBase.instance.CheckRights( GameData.instance.subItemType, index )) {
             subItemIndex = itemIndex - 1;
             Decorate(subSortName, subItemIndex + 1);
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("button_common.mp3", true));
@@ -1093,7 +1091,8 @@ public class Graffiti : BaseLayer {
             0, 68, 25, -46, -93, -26, 60, -175, 103, 150, 34, 96, -68
         };
         // A new material instance is made on every change, so setting the hue on one instance
-        // never touches the shared asset.
+        // never touches the shared asset; the previous instance is destroyed.
+        Destroy( graffiti.GetComponent<SpriteRenderer>().material );
         Material mat = Instantiate(Resources.Load<Material>("Matrial/Graffiti/GraffitiColoring") );
         // hues has 13 entries, so the index may be from 0 to 12.
         mat.SetInt( "_Hue", hues[index] );

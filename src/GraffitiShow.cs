@@ -51,14 +51,15 @@ public class GraffitiShow : MonoBehaviour
 			if (www.error != null)
 			{
 				Debug.LogError("ShowAerosol error: " + www.error);
+				yield break;
 			}
 			else if (www.isDone)
 			{
 				aerosolLoad = true;
 			}
 
-			// Waits until the load succeeded; after an error the flag stays false, so the
-			// coroutine waits here for good and the sprite is never replaced.
+			// Waits until the load succeeded; an error has ended the coroutine above, so the
+			// sprite is not replaced.
 			yield return new WaitUntil(() =>
 				{
 					var bl = true;

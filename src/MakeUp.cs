@@ -169,7 +169,7 @@ public class MakeUp : Performance
 		Texture2D texture = capturer.TakePhoto();
 
 		Texture2D old = photoPreView.transform.Find("bg/photo").GetComponent<Image>().sprite.texture;
-		DestroyImmediate(old, true);
+		DestroyImmediate(old);
 		Sprite sprite = Sprite.Create(texture, new Rect(Vector2.zero, new Vector2(texture.width, texture.height)), new Vector2(0.5f, 0.5f));
 		photoPreView.transform.Find("bg/photo").GetComponent<Image>().sprite = sprite;
 		var path = GameData.instance.getPhotoSaveToSharePath();
@@ -189,11 +189,13 @@ public class MakeUp : Performance
 
 		if (curTool != null)
 		{
-			// Moves the active tool off to the right, then hides it and clears the reference.
+			// Moves the active tool off to the right, then hides it and clears the reference
+			// unless another tool has taken it meanwhile.
+			Transform movingTool = curTool;
 			curTool.DOMove(new Vector3(7.68f, 0, 0), 1f).OnComplete(() =>
 				{
-					curTool.gameObject.SetActive(false);
-					curTool = null;
+					movingTool.gameObject.SetActive(false);
+					if (curTool == movingTool) curTool = null;
 				});
 		}
 
@@ -630,10 +632,11 @@ public class MakeUp : Performance
 
 			if (curTool != null)
 			{
+				Transform movingTool = curTool;
 				curTool.DOMove(new Vector3(7.68f, 0, 0), 1f).OnComplete(() =>
 					{
-						curTool.gameObject.SetActive(false);
-						curTool = null;
+						movingTool.gameObject.SetActive(false);
+						if (curTool == movingTool) curTool = null;
 					});
 			}
 		}

@@ -213,9 +213,9 @@ public class MakeupPlayer : Player
 			
 						Debug.Log("checker[" + i + "].Progress: " + checker[i].Progress);
 						// Checker progress is compared as a fraction: at 0.5 or more this part
-						// counts as finished. Without a latch, OnComplete runs again on every
-						// frame the button stays down, because painter and checker stay set.
-						if (checker[i].Progress >= 0.5f) {
+						// counts as finished. OnComplete clears started, so it runs once a stroke
+						// and not again on every frame the button stays down.
+						if (started && checker[i].Progress >= 0.5f) {
 							painter[i].ShowScribbleComplete();
 							OnComplete();
 						}
@@ -351,10 +351,9 @@ public class MakeupPlayer : Player
 		//closeeyeshadow sprite
 		transform = armature.transform.Find("slots/eyelid/eyelid");//眼皮
 		eyeshadowClose.transform.parent = transform;
-		eyeshadowClose.transform.localPosition = new Vector3(0, 0.04f, 0);
+		eyeshadowClose.transform.localPosition = new Vector3(0, 0.04f, transform.transform.localPosition.z - deltaZ);
 		eyeshadowClose.transform.localScale = Vector3.one;
-		// The slot's z value goes into the rotation's Euler z angle, not into the position.
-		eyeshadowClose.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, transform.transform.localPosition.z - deltaZ));
+		eyeshadowClose.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(eyeshadowClose.transform, order);
 	}
 
@@ -453,11 +452,14 @@ public class MakeupPlayer : Player
 				// Clears the finished eyeshadow sprites so only the fresh painting shows.
 				eyeshadow.GetComponent<SpriteRenderer>().sprite = null;
 				eyeshadowClose.GetComponent<SpriteRenderer>().sprite = null;
-				painter[0] = eyeshadowCanvas.GetComponent<RenderTexturePainter>();
-				painter[1] = null;
-				checker[0] = eyeshadowCanvas.GetComponent<PaintCompleteChecker>();
-				checker[1] = null;
-				ResetMakeup();
+				// The eyeshadow canvas exists only when canDraw was set.
+				if (canDraw) {
+					painter[0] = eyeshadowCanvas.GetComponent<RenderTexturePainter>();
+					painter[1] = null;
+					checker[0] = eyeshadowCanvas.GetComponent<PaintCompleteChecker>();
+					checker[1] = null;
+					ResetMakeup();
+				}
 				break;
 			case "eyelash":
 				painter[0] = eyelash.GetComponent<RenderTexturePainter>();

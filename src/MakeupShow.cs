@@ -70,11 +70,9 @@ public class MakeupShow : Player {
 		eyeshadowClose.SetActive(true);
 		parent = armature.transform.Find("slots/eyelid/eyelid");
 		eyeshadowClose.transform.parent = parent;
-		eyeshadowClose.transform.localPosition = new Vector3(0, 0.04f, 0);
+		eyeshadowClose.transform.localPosition = new Vector3(0, 0.04f, parent.transform.localPosition.z- deltaZ);
 		eyeshadowClose.transform.localScale = Vector3.one;
-		// Here parent z minus deltaZ is passed as a Z rotation angle, not as a position offset;
-		// this copy's local z position stays at 0.
-		eyeshadowClose.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, parent.transform.localPosition.z- deltaZ));
+		eyeshadowClose.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(eyeshadowClose.transform, order);
 		eyeshadowClose.GetComponent<SpriteRenderer>().sortingLayerName = sortingLayerName;
     }

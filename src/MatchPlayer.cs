@@ -468,9 +468,9 @@ public class MatchPlayer : Performance
                 }, 0f);
     }
     /// <summary>
-    /// A click plays a cheer only when the cell is fully visible vertically and the item is
-    /// unlocked. Otherwise the handle is marked clicked so that it can handle the locked or partly
-    /// hidden case itself.
+    /// A click plays its effect, a cheer or a trail colour, only when the cell is fully visible
+    /// vertically and the item is unlocked. Otherwise the handle is marked clicked so that it can
+    /// handle the locked or partly hidden case itself.
     /// </summary>
     protected void OnClickItem(GameObject clickedItem)
     {
@@ -487,7 +487,7 @@ public class MatchPlayer : Performance
             // sound
             PlayItemSelectionSound();
             // effect
-            PlaySound(itemIndex);
+            PlayEffect(sortName, itemIndex);
         }
         else
         {

@@ -110,7 +110,7 @@ public class VCR : MonoBehaviour
 			// ReadPixels reads from the active RenderTexture, so rt must be active before each
 			// read.
 			RenderTexture.active = rt;
-			Rect lRect = new Rect(captureRect.x, captureRect.y, (int)frameSize.width, (int)frameSize.height);
+			Rect lRect = new Rect(captureRect.x, captureRect.y, (int)videoFrameSize.width, (int)videoFrameSize.height);
 			t.ReadPixels(lRect, 0, 0, false);
 			t.Apply();
 			byte[] bytes = t.EncodeToJPG();
@@ -126,6 +126,9 @@ public class VCR : MonoBehaviour
 			RenderTexture.active = null;
 			Resources.UnloadUnusedAssets();
 		}
+		vcrCamera.targetTexture = null;
+		Destroy(rt);
+		Destroy(t);
 
 		Debug.Log("SeriousPhotoes end");
         Debug.Log("frameCount: " + frameCount);
@@ -196,6 +199,7 @@ public class VCR : MonoBehaviour
                 if (wwwTmp.error != null)
                 {
                     Debug.Log("createVideo error: " + wwwTmp.error);
+                    yield break;
                 }
                 else if (wwwTmp.isDone)
                 {
@@ -246,6 +250,7 @@ public class VCR : MonoBehaviour
                         }
                     }
                 }
+                mat.Dispose();
             }
             // The AVI is complete only after release.
             videoWriter.release();

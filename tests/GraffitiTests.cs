@@ -131,6 +131,10 @@ public class GraffitiTests
         Assert.Equal(0, data["graffiti_color"]);
         Assert.Equal(1, data["pattern"]);
         Assert.False(Play.Find("Canvas/BtnLevelOk").activeSelf);
+
+        Texture2D placeholder = Play.Get<Image>("Canvas/PhotoPreview/bg/photo").sprite.texture;
+        Play.Click("Canvas/TopItems/btnPhoto");
+        Assert.True(placeholder);
     }
 
     [Fact]

@@ -60,6 +60,35 @@ public class MakeUpTests
         Play.Click(Items + "0");
         Assert.Equal("game/Stage1/brow_00.png", Texture(Brow));
         Assert.Equal(0, GameData.instance.GetMakeupData()["brow"]);
+        var log = Play.Logged(() =>
+        {
+            Play.Click("Canvas/ItemBox/btnOk");
+            Play.Wait(1.1f);
+        });
+        Assert.DoesNotContain(log, m => m.Contains("Exception"));
+        Assert.False(Play.Find("tool/brow").activeSelf);
+    }
+
+    [Fact]
+    public void AStrokeFinishesItsPartOnceThoughTheButtonStaysDown()
+    {
+        const string Eyeshadow = "meangirl_lead/slots/eyelash_front/eyelash_front/eyeshadow(Clone)";
+        Start();
+        Open("eyeshadow");
+        Play.Click(Items + "1");
+        Play.Wait(1);
+        Engine.MouseMove(588, 297);
+        Engine.MouseDown();
+        Engine.Step();
+        Engine.MouseMove(520, 340);
+        Engine.Step();
+        Engine.MouseMove(610, 340);
+        Engine.Step();
+        Sprite done = Play.Get<SpriteRenderer>(Eyeshadow).sprite;
+        Assert.Equal("game/Stage1/eyeshadow_01.png", done.name);
+        Engine.Step();
+        Assert.Same(done, Play.Get<SpriteRenderer>(Eyeshadow).sprite);
+        Engine.MouseUp();
     }
 
     [Fact]
@@ -154,13 +183,20 @@ public class MakeUpTests
     public void ThePhotoIsSavedAtTheSharePathAndShownInThePreview()
     {
         Start();
+        Texture2D placeholder = Play.Get<Image>("Canvas/PhotoPreview/bg/photo").sprite.texture;
         Play.Click("Canvas/TopItems/btnPhoto");
+        Assert.True(placeholder);
         string path = GameData.instance.getPhotoSaveToSharePath();
         byte[] png = File.ReadAllBytes(path);
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[..4]);
         Assert.Equal(path, Play.Get<ShareUI>("Canvas/PhotoPreview").shareImgPath);
         Assert.True(Play.Find("Canvas/PhotoPreview").activeSelf);
-        Assert.Equal("photo", Play.Get<Image>("Canvas/PhotoPreview/bg/photo").sprite.texture.name);
+        Texture2D photo = Play.Get<Image>("Canvas/PhotoPreview/bg/photo").sprite.texture;
+        Assert.Equal("photo", photo.name);
+        Play.Wait(1);
+        Play.Click("Canvas/PhotoPreview/btnClose");
+        Play.Click("Canvas/TopItems/btnPhoto");
+        Assert.False(photo);
     }
 
     [Fact]

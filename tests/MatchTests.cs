@@ -64,7 +64,13 @@ public class MatchTests
     public void TheRecordedDanceIsSavedAsAnAviInSlotsThatTakeTurns()
     {
         StartDance();
-        Play.Wait(19);
+        Play.Click("Canvas/MatchPlayerUI/ItemBox/btnOk");
+        Play.Wait(1.1f);
+        Play.Click("Canvas/MatchPlayerUI/SortBox/SortScrollRect/Sort/particle");
+        Play.Wait(1.1f);
+        Play.Click("Canvas/MatchPlayerUI/ItemBox/ScrollRect/Items/2");
+        Assert.Equal(new Color(0, 1, 76 / 255f), Play.Get<TrailRenderer>("Match/MatchPlayer/meangirl_lead/trail1").startColor);
+        Play.Wait(16.8f);
         Assert.True(Play.Find("Canvas/PreviewBox").activeSelf);
         Play.Click("Canvas/PreviewBox/btnSave");
         Play.Wait(4);

@@ -255,8 +255,8 @@ public class Match : BaseLayer
 		Texture2D saveTexture = capturer.TakePhoto ();
 		Texture2D targetTexture = photoPreView.transform.Find ("bg/photo").GetComponent<Image> ().sprite.texture;
 		// The previous photo's texture is destroyed before it is replaced, so repeated photos do
-		// not pile up textures. Passing true also allows an asset texture to be destroyed.
-		UnityEngine.Object.DestroyImmediate (targetTexture,true);
+		// not pile up textures. The placeholder's texture is an asset and is left alone.
+		UnityEngine.Object.DestroyImmediate (targetTexture);
 		Sprite sprite = Sprite.Create(saveTexture, new Rect(Vector2.zero, new Vector2(saveTexture.width, saveTexture.height)), new Vector2(0.5f, 0.5f));
 		photoPreView.transform.Find ("bg/photo").GetComponent<Image> ().sprite = sprite;
 		string sharePath = GameData.instance.getPhotoSaveToSharePath();

@@ -46,6 +46,9 @@ namespace OpenCVForUnity
             this.cols = cols;
             data = new byte[rows * cols * 4];
         }
+
+        /// <summary>The pixels are managed memory here; there is nothing native to free.</summary>
+        public void Dispose() { }
     }
 
     public static class Utils

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeFlag = true;
         internal bool keepOnLoad;
-        internal bool isAsset;
         public int layer;
         public string tag = "Untagged";
         public Transform transform { get; private set; }

@@ -9,6 +9,8 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
+        /// <summary>An asset of the project (Resources), not an object made while the game runs.</summary>
+        internal bool isAsset;
         string objectName = "";
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
@@ -40,6 +42,7 @@ namespace UnityEngine
             }
             Object asset = (Object)original.MemberwiseClone();
             asset.destroyed = false;
+            asset.isAsset = false;
             asset.name = original.name + "(Clone)";
             asset.OnCloned(original);
             return asset;
@@ -108,7 +111,8 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
         {
-            if (obj) obj.DestroyNow();
+            if (obj && obj.isAsset && !allowDestroyingAssets) Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+            else if (obj) obj.DestroyNow();
         }
 
         public static void DontDestroyOnLoad(Object target)

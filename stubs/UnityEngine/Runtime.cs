@@ -117,6 +117,7 @@ namespace UnityEngine
             if (!assets.TryGetValue(path, out list)) assets[path] = list = new List<Object>();
             list.RemoveAll(a => a.GetType() == asset.GetType());
             list.Add(asset);
+            asset.isAsset = true;
             if (asset is GameObject) Engine.MakeAsset((GameObject)asset);
         }
 
