@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using UnityEngine.Events;
 
 /// <summary>
 /// A ring shrinks over a set time. Tapping before it reaches zero succeeds, and otherwise the ball
@@ -94,6 +93,4 @@ public class Ball : MonoBehaviour {
             line = null;
         }
     }
-
-    private static UnityAction kg;
 }

@@ -11,8 +11,8 @@ public class DanceEvent : MonoBehaviour
     /// These flags are static because AnimationClip.AddEvent changes the shared clip asset. Adding
     /// again when another instance starts would fire OnDanceEnd more than once per clip.
     /// </summary>
-    private static bool animalDarkAdded;
-    private static bool animalLeaderAdded = false;
+    private static bool darkEventsAdded;
+    private static bool leaderEventsAdded = false;
     public UnityEvent onEnd = new UnityEvent();
 
     public UnityEvent OnEnd
@@ -36,55 +36,49 @@ public class DanceEvent : MonoBehaviour
         switch (gameObject.name)
         {
             case "meangirl_lead":
-                if (animalLeaderAdded)
+                if (leaderEventsAdded)
                 {
                     return;
                 }
-                animalLeaderAdded = true;
+                leaderEventsAdded = true;
                 // The lead has 6 hairstyles × 12 dances = 72 clips, named for example
                 // "meangirl_lead_dancing_001_hairstyle1".
                 for (int i = 0; i < 6; i++)
                 {
                     for (int j = 0; j < 12; j++)
                     {
-                        string s = "meangirl_lead_dancing_";
-                        string s_part1 = string.Format("{0}", (j + 1).ToString("D3"));
-                        s = s + s_part1 + "_hairstyle" + (i + 1);
-                        Debug.Log("animationName: " + s);
-                        AddAnimationEvent(GetComponent<Animator>(), s, -1, "OnDanceEnd");
+                        string animationName = "meangirl_lead_dancing_" + (j + 1).ToString("D3") + "_hairstyle" + (i + 1);
+                        Debug.Log("animationName: " + animationName);
+                        AddAnimationEvent(GetComponent<Animator>(), animationName, -1, "OnDanceEnd");
                     }
                 }
                 break;
             case "meangirl_lead_dark":
-                if (animalDarkAdded)
+                if (darkEventsAdded)
                 {
                     return;
                 }
-                animalDarkAdded = true;
+                darkEventsAdded = true;
                 for (int i = 0; i < 12; i++)
                 {
-                    string s = "meangirl_dark_dancing_";
-                    string s_part1 = string.Format("{0}", (i + 1).ToString("D3"));
-                    s = s + s_part1;
-                    Debug.Log("animationName: " + s);
-                    AddAnimationEvent(GetComponent<Animator>(), s, -1, "OnDanceEnd");
+                    string animationName = "meangirl_dark_dancing_" + (i + 1).ToString("D3");
+                    Debug.Log("animationName: " + animationName);
+                    AddAnimationEvent(GetComponent<Animator>(), animationName, -1, "OnDanceEnd");
                 }
                 break;
             case "meangirl_lead_red":
-                if (animalDarkAdded)
+                if (darkEventsAdded)
                 {
                     return;
                 }
-                animalDarkAdded = true;
+                darkEventsAdded = true;
                 // The red variant looks up the same "meangirl_dark_dancing_" clip names as the
                 // dark one and shares its flag, so a shared clip gets one event.
                 for (int i = 0; i < 12; i++)
                 {
-                    string s = "meangirl_dark_dancing_";
-                    string s_part1 = string.Format("{0}", (i + 1).ToString("D3"));
-                    s = s + s_part1;
-                    Debug.Log("animationName: " + s);
-                    AddAnimationEvent(GetComponent<Animator>(), s, -1, "OnDanceEnd");
+                    string animationName = "meangirl_dark_dancing_" + (i + 1).ToString("D3");
+                    Debug.Log("animationName: " + animationName);
+                    AddAnimationEvent(GetComponent<Animator>(), animationName, -1, "OnDanceEnd");
                 }
                 break;
             default:
@@ -95,7 +89,7 @@ public class DanceEvent : MonoBehaviour
     /// A negative time puts the event at the clip's length, which is its last frame. Every clip
     /// with a matching name gets the event; no match adds nothing.
     /// </summary>
-    private void AddAnimationEvent(Animator animator, string name, float time, string animalEvent)
+    private void AddAnimationEvent(Animator animator, string name, float time, string functionName)
     {
         for (int i = 0; i < animator.runtimeAnimatorController.animationClips.Length; i++)
         {
@@ -111,7 +105,7 @@ public class DanceEvent : MonoBehaviour
                 {
                     newEvent.time = time;
                 }
-                newEvent.functionName = animalEvent;
+                newEvent.functionName = functionName;
                 clipToAddEvent.AddEvent(newEvent);
             }
         }

@@ -9,7 +9,7 @@ public class FeedbackEvent : MonoBehaviour {
     /// Static, so clip events are added once per run. Clips are shared assets, and adding again
     /// would give duplicate callbacks.
     /// </summary>
-    static bool animalLeaderAdded = false;
+    static bool leaderEventsAdded = false;
 
     // Use this for initialization
     void Start () {
@@ -26,8 +26,8 @@ public class FeedbackEvent : MonoBehaviour {
         switch (gameObject.name)
         {
             case "meangirl_lead":
-                if (animalLeaderAdded) break;
-                animalLeaderAdded = true;
+                if (leaderEventsAdded) break;
+                leaderEventsAdded = true;
                 // 2 feedback clips times 12 hairstyles gives 24 clip names, such as
                 // meangirl_lead_feedback1_hairstyle12.
                 for (int i = 0; i < 2; i++)
@@ -46,27 +46,27 @@ public class FeedbackEvent : MonoBehaviour {
     /// A negative time puts the event at the clip's end. Every clip with a matching name gets one
     /// event, and names with no match are skipped.
     /// </summary>
-    void AddAnimationEvent(Animator animator, string name, float time, string animalEvent)
+    void AddAnimationEvent(Animator animator, string name, float time, string functionName)
     {
         for (int i = 0; i < animator.runtimeAnimatorController.animationClips.Length; i++)
         {
             if (animator.runtimeAnimatorController.animationClips[i].name == name)
             {
                 AnimationClip clip = animator.runtimeAnimatorController.animationClips[i];
-                AnimationEvent anievent = new AnimationEvent();
+                AnimationEvent animationEvent = new AnimationEvent();
                 if (time < 0)
                 {
-                    anievent.time = clip.length;
+                    animationEvent.time = clip.length;
                 }
                 else
                 {
-                    anievent.time = time;
+                    animationEvent.time = time;
                 }
 
                 // The animator calls this method by name on the object, so it must match
                 // OnFeedbackEnd.
-                anievent.functionName = animalEvent;
-                clip.AddEvent(anievent);
+                animationEvent.functionName = functionName;
+                clip.AddEvent(animationEvent);
             }
         }
     }
