@@ -101,15 +101,15 @@ public class MatchPlayer : Performance
     /// stay where it was, so with {0,1,2,0} the first slot always changes. Arrays of length 0 never
     /// reach i == len and loop forever; length 1 leaves the loop at once.
     /// </summary>
-    void GetDisorderBytes(int[] byt)
+    void Shuffle(int[] values)
     {
-        int i = 1, len = byt.Length, r = 0, removeByt = 0;
+        int i = 1, len = values.Length, r = 0, swapped = 0;
         while (i != len)
         {
             int t = UnityEngine.Random.Range(i++, len);
-            removeByt = byt[r];
-            byt[r] = byt[t];
-            byt[t] = removeByt;
+            swapped = values[r];
+            values[r] = values[t];
+            values[t] = swapped;
             r++;
         }
     }
@@ -123,7 +123,7 @@ public class MatchPlayer : Performance
         // shuffle directions
         if (idx == 0)
         {
-            GetDisorderBytes(directions);
+            Shuffle(directions);
         }
 
         Transform target = null;
@@ -301,12 +301,12 @@ public class MatchPlayer : Performance
     {
 		foreach (Transform trans in itemParent.transform)
 		{
-			GameObject gameObject = trans.gameObject;
+			GameObject item = trans.gameObject;
 
 			// Toggle names must match decoSort keys exactly, since the name is used as the lookup
 			// key.
-			int index = decoSort[gameObject.name] - 1;
-			lockItem(gameObject, type, index);
+			int index = decoSort[item.name] - 1;
+			lockItem(item, type, index);
 		}
     }
     void lockItem(GameObject go, ItemType type, int idx)
@@ -354,7 +354,7 @@ public class MatchPlayer : Performance
             var sprite = GetIconSprite(sortName, i);
             if (sprite != null)
             {
-                var go = Instantiate (scrollItem.gameObject) as GameObject;
+                var go = Instantiate (scrollItem.gameObject);
                 var tr = go.transform;
                 tr.SetParent(itemsParent);
                 // Reparenting can change the local scale, so it is reset only after SetParent.
@@ -474,12 +474,9 @@ public class MatchPlayer : Performance
     /// </summary>
     protected void OnClickItem(GameObject clickedItem)
     {
-        var childCount = itemsParent.childCount;
         int index = int.Parse(clickedItem.name);
-        // for IAP
-        int iapIndex = index;
 
-        if (FullVisibleV(clickedItem.transform, scrollRect) && IapManagerBase.instance.CheckRights(GameData.instance.itemType, iapIndex))
+        if (FullVisibleV(clickedItem.transform, scrollRect) && IapManagerBase.instance.CheckRights(GameData.instance.itemType, index))
         {
             // itemIndex is one-based; PlaySound maps 1..4 to CHEERS1..4, so more than four icons
             // would index past soundArr.
@@ -501,7 +498,7 @@ public class MatchPlayer : Performance
         string spritePath = "ui/UIicon/";
         // Icon files are numbered one above the loop counter: ShowItems starts at i=1, so the
         // first looked-up file is "<sort>2". "D1" only sets a minimum of one digit.
-        spritePath += sortName + "" + string.Format("{0}", ((index + 1).ToString("D1")));
+        spritePath += sortName + (index + 1).ToString("D1");
         if (string.IsNullOrEmpty(spritePath))
         {
             return null;

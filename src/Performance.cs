@@ -150,14 +150,14 @@ public class Performance : BaseLayer
                 player.GetComponent<Animator>().Play(clip);
                 break;
             case "meangirl_lead_dark" :
-                var tmp = "meangirl_dark_dancing_" + 
+                var darkClip = "meangirl_dark_dancing_" + 
                           GameData.instance.danceList[danceClipIndexDark].ToString("D3");
-                player.GetComponent<Animator>().Play(tmp);
+                player.GetComponent<Animator>().Play(darkClip);
                 break;
             case "meangirl_lead_red" :
-                tmp = "meangirl_dark_dancing_" + 
+                darkClip = "meangirl_dark_dancing_" + 
                       GameData.instance.danceList[danceClipIndexRed].ToString("D3");
-                player.GetComponent<Animator>().Play(tmp);
+                player.GetComponent<Animator>().Play(darkClip);
                 break;
             default :
                 break;
