@@ -354,21 +354,21 @@ public class MakeUp : Performance
 
 			if (sprite != null)
 			{
-				GameObject go = UnityEngine.Object.Instantiate(scrollItem.gameObject) as GameObject;
-				Transform l_Transform = go.transform;
-				l_Transform.SetParent(itemsParent);
-				l_Transform.localScale = Vector3.one;
+				GameObject go = UnityEngine.Object.Instantiate(scrollItem.gameObject);
+				Transform itemTransform = go.transform;
+				itemTransform.SetParent(itemsParent);
+				itemTransform.localScale = Vector3.one;
 				// The item's name holds its index; OnClickItem parses it back with int.Parse.
 				go.name = count.ToString();
 				go.SetActive(true);
 
-				l_Transform.Find("Icon").GetComponentInChildren<Image>().sprite = sprite;
-				l_Transform.Find("Icon").GetComponentInChildren<Image>().SetNativeSize();
+				itemTransform.Find("Icon").GetComponentInChildren<Image>().sprite = sprite;
+				itemTransform.Find("Icon").GetComponentInChildren<Image>().SetNativeSize();
 
 				if (sortName == "pupil")
 				{
-					Vector3 pos = l_Transform.Find("Icon").transform.position;
-					l_Transform.Find("Icon").transform.position = new Vector3(0f, pos.y, pos.z);
+					Vector3 pos = itemTransform.Find("Icon").transform.position;
+					itemTransform.Find("Icon").transform.position = new Vector3(0f, pos.y, pos.z);
 				}
 
 				var handle = go.transform.GetComponent<ScrollRectItemClickHandle>();
@@ -405,7 +405,7 @@ public class MakeUp : Performance
 
 	private bool FullVisible(Transform subRect, Transform rect)
 	{
-		bool isDown = false;
+		bool isVisible = false;
 		var subRectangleCorners = new Vector3[4];
 		var rectangleCorners = new Vector3[4];
 		subRect.GetComponent<RectTransform>().GetWorldCorners(subRectangleCorners);
@@ -415,15 +415,15 @@ public class MakeUp : Performance
 		// counts as visible.
 		if (subRectangleCorners[0].x > rectangleCorners[0].x - 5f && subRectangleCorners[2].x < rectangleCorners[2].x + 5f)
 		{
-			isDown = true;
+			isVisible = true;
 		}
 
-		return isDown;
+		return isVisible;
 	}
 
 	private bool FullVisibleV(Transform subRect, Transform rect)
 	{
-		bool isDown = false;
+		bool isVisible = false;
 		var subRectangleCorners = new Vector3[4];
 		var rectangleCorners = new Vector3[4];
 		subRect.GetComponent<RectTransform>().GetWorldCorners(subRectangleCorners);
@@ -431,10 +431,10 @@ public class MakeUp : Performance
 
 		if (subRectangleCorners[0].y > rectangleCorners[0].y - 5f && subRectangleCorners[2].y < rectangleCorners[2].y + 5f)
 		{
-			isDown = true;
+			isVisible = true;
 		}
 
-		return isDown;
+		return isVisible;
 	}
 
 
@@ -494,10 +494,9 @@ public class MakeUp : Performance
 	protected void OnClickItem(GameObject clickedItem)
 	{
 		var idx = int.Parse(clickedItem.name);
-		var itemIndex = idx;
 		// A click only applies when the item is fully visible vertically in the scroll view and
 		// unlocked; otherwise the handle's clicked flag is set instead.
-		if (FullVisibleV(clickedItem.transform, this.scrollRect) && IapManagerBase.instance.CheckRights(GameData.instance.itemType, itemIndex))
+		if (FullVisibleV(clickedItem.transform, this.scrollRect) && IapManagerBase.instance.CheckRights(GameData.instance.itemType, idx))
 		{
 			this.itemIndex = idx;
 			PrepareMakeup(this.sortName, this.itemIndex);
@@ -531,11 +530,11 @@ public class MakeUp : Performance
 		var spriteName = "ui/UIicon/1/";
 		if (sortName == "hair")
 		{
-			spriteName = spriteName + sortName + string.Empty + string.Format("{0}", index.ToString("D1"));
+			spriteName = spriteName + sortName + index.ToString("D1");
 		}
 		else
 		{
-			spriteName = spriteName + sortName + "_" + string.Format("{0}", index.ToString("D2"));
+			spriteName = spriteName + sortName + "_" + index.ToString("D2");
 		}
 		// Index 0 always loads the shared reset icon, whatever the category.
 		if (index == 0)
@@ -679,7 +678,7 @@ public class MakeUp : Performance
 		t.transform.DOKill();
 		var bigFactor = 1.3f;
 		t.transform.localScale = Vector3.one;
-		var tweener = t.transform.DOScale(new Vector3(bigFactor, bigFactor, bigFactor), 1f).SetDelay(0f).SetLoops(-1, LoopType.Yoyo);
+		t.transform.DOScale(new Vector3(bigFactor, bigFactor, bigFactor), 1f).SetDelay(0f).SetLoops(-1, LoopType.Yoyo);
 		t.transform.Find("light").gameObject.SetActive(true);
 	}
 

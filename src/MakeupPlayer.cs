@@ -110,8 +110,7 @@ public class MakeupPlayer : Player
 	void ChangeEyelash(int index)
 	{
 		string resPath = "game/Stage1/eyelash_";
-		string end = $"{index.ToString("D2")}" + ".png";
-		resPath += end;
+		resPath += index.ToString("D2") + ".png";
 		ChangeClothByFrame(resPath, armature, "eyelash_front", () => { });
 	}
 
@@ -276,13 +275,13 @@ public class MakeupPlayer : Player
 	public void AddBrow()
 	{
 		int order = 3;
-		Transform transform = armature.transform.Find("slots/brow/brow");
+		Transform slot = armature.transform.Find("slots/brow/brow");
 		browCanvas = GameObject.Instantiate<GameObject>(browCanvasPrefab);
 		browCanvas.SetActive(true);
-		browCanvas.transform.parent = transform;
+		browCanvas.transform.parent = slot;
 		// Sits deltaZ (0.0001) nearer the camera than its slot, so it draws over the bone image
 		// without z-fighting.
-		browCanvas.transform.localPosition = new Vector3(0, 0, transform.transform.localPosition.z - deltaZ);
+		browCanvas.transform.localPosition = new Vector3(0, 0, slot.localPosition.z - deltaZ);
 		browCanvas.transform.localScale = Vector3.one;
 		browCanvas.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(browCanvas.transform, order);
@@ -295,11 +294,11 @@ public class MakeupPlayer : Player
 	{
 		int order = 3;
 		//eyeline
-		Transform transform = armature.transform.Find("slots/eyelash_front/eyelash_front");
+		Transform slot = armature.transform.Find("slots/eyelash_front/eyelash_front");
 		eyeline = GameObject.Instantiate<GameObject>(eyelinePrefab);
 		eyeline.SetActive(true);
-		eyeline.transform.parent = transform;
-		eyeline.transform.localPosition = new Vector3(-0.011f, -0.031f, transform.transform.localPosition.z - deltaZ);
+		eyeline.transform.parent = slot;
+		eyeline.transform.localPosition = new Vector3(-0.011f, -0.031f, slot.localPosition.z - deltaZ);
 		eyeline.transform.localScale = Vector3.one;
 		eyeline.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(eyeline.transform, order);
@@ -320,12 +319,12 @@ public class MakeupPlayer : Player
 	{
 		int order = 3;
 		//eyeshadowSprite
-		Transform transform = armature.transform.Find("slots/eyelid/eyelid");//eyelid
+		Transform slot = armature.transform.Find("slots/eyelid/eyelid");//eyelid
 		if (canDraw)
 		{
 			eyeshadowCanvas = GameObject.Instantiate<GameObject>(eyeshadowCanvasPrefab);
 			eyeshadowCanvas.SetActive(true);
-			eyeshadowCanvas.transform.parent = transform;
+			eyeshadowCanvas.transform.parent = slot;
 			eyeshadowCanvas.transform.localPosition = new Vector3(0, 0, 0);
 			eyeshadowCanvas.transform.localScale = Vector3.one;
 			eyeshadowCanvas.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
@@ -337,10 +336,10 @@ public class MakeupPlayer : Player
 		eyeshadow = GameObject.Instantiate<GameObject>(eyeshadowPrefab);
 		eyeshadow.SetActive(true);
 		//eyeshadow sprite
-		transform = armature.transform.Find("slots/eyelash_front/eyelash_front");
-		eyeshadow.transform.parent = transform;
+		slot = armature.transform.Find("slots/eyelash_front/eyelash_front");
+		eyeshadow.transform.parent = slot;
 		// This z is the negated form, the opposite sign from the other parts.
-		eyeshadow.transform.localPosition = new Vector3(0, 0.04f, -(transform.transform.localPosition.z - deltaZ));
+		eyeshadow.transform.localPosition = new Vector3(0, 0.04f, -(slot.localPosition.z - deltaZ));
 		eyeshadow.transform.localScale = Vector3.one;
 		eyeshadow.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(eyeshadow.transform, order);
@@ -349,9 +348,9 @@ public class MakeupPlayer : Player
 		eyeshadowClose = GameObject.Instantiate<GameObject>(eyeshadowClosePrefab);
 		eyeshadowClose.SetActive(true);
 		//closeeyeshadow sprite
-		transform = armature.transform.Find("slots/eyelid/eyelid");//眼皮
-		eyeshadowClose.transform.parent = transform;
-		eyeshadowClose.transform.localPosition = new Vector3(0, 0.04f, transform.transform.localPosition.z - deltaZ);
+		slot = armature.transform.Find("slots/eyelid/eyelid");//眼皮
+		eyeshadowClose.transform.parent = slot;
+		eyeshadowClose.transform.localPosition = new Vector3(0, 0.04f, slot.localPosition.z - deltaZ);
 		eyeshadowClose.transform.localScale = Vector3.one;
 		eyeshadowClose.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(eyeshadowClose.transform, order);
@@ -360,13 +359,13 @@ public class MakeupPlayer : Player
 	public void AddEyelash()
 	{
 		int order = 3;
-		Transform transform = armature.transform.Find("slots/eyelash_front/eyelash_front");
+		Transform slot = armature.transform.Find("slots/eyelash_front/eyelash_front");
 		eyelash = GameObject.Instantiate<GameObject>(eyelashPrefab);
 		eyelash.SetActive(true);
-		eyelash.transform.parent = transform;
+		eyelash.transform.parent = slot;
 		// Its offset is 0.0002, twice deltaZ, so the eyelash sits in front of the eyeline at the
 		// same slot, which is offset by only 0.0001.
-		eyelash.transform.localPosition = new Vector3(0, 0.011f, transform.transform.localPosition.z - 0.0002f);
+		eyelash.transform.localPosition = new Vector3(0, 0.011f, slot.localPosition.z - 0.0002f);
 		eyelash.transform.localScale = Vector3.one;
 		eyelash.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(eyelash.transform, order);
@@ -376,11 +375,11 @@ public class MakeupPlayer : Player
 	{
 		int order = 3;
 		//brusher
-		Transform transform = armature.transform.Find("slots/face_front/face_front");
+		Transform slot = armature.transform.Find("slots/face_front/face_front");
 		brusher = GameObject.Instantiate<GameObject>(brusherPrefab);
 		brusher.SetActive(true);
-		brusher.transform.parent = transform;
-		brusher.transform.localPosition = new Vector3(0, -0.81f, transform.transform.localPosition.z - deltaZ);
+		brusher.transform.parent = slot;
+		brusher.transform.localPosition = new Vector3(0, -0.81f, slot.localPosition.z - deltaZ);
 		brusher.transform.localScale = Vector3.one;
 		brusher.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(brusher.transform, order);
@@ -390,20 +389,20 @@ public class MakeupPlayer : Player
 	{
 		int order = 3;
 		//mouthup
-		Transform transform = armature.transform.Find("slots/mouth_up/mouth_up");
+		Transform slot = armature.transform.Find("slots/mouth_up/mouth_up");
 		mouthTop = GameObject.Instantiate<GameObject>(mouthTopPrefab);
 		mouthTop.SetActive(true);
-		mouthTop.transform.parent = transform;
-		mouthTop.transform.localPosition = new Vector3(0, 0, transform.transform.localPosition.z - deltaZ);
+		mouthTop.transform.parent = slot;
+		mouthTop.transform.localPosition = new Vector3(0, 0, slot.localPosition.z - deltaZ);
 		mouthTop.transform.localScale = Vector3.one;
 		mouthTop.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(mouthTop.transform, order);
 
-		transform = armature.transform.Find("slots/mouth_down/mouth_down");
+		slot = armature.transform.Find("slots/mouth_down/mouth_down");
 		mouthBottom = GameObject.Instantiate<GameObject>(mouthBottomPrefab);
 		mouthBottom.SetActive(true);
-		mouthBottom.transform.parent = transform;
-		mouthBottom.transform.localPosition = new Vector3(0, 0, transform.transform.localPosition.z - deltaZ);
+		mouthBottom.transform.parent = slot;
+		mouthBottom.transform.localPosition = new Vector3(0, 0, slot.localPosition.z - deltaZ);
 		mouthBottom.transform.localScale = Vector3.one;
 		mouthBottom.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(mouthBottom.transform, order);
@@ -607,10 +606,7 @@ public class MakeupPlayer : Player
 
 	string GetMakeupPath(string pSortName, int pItemIndex)
 	{
-		string path = "game/Stage1/";
-		string end = pSortName + "_" + $"{pItemIndex.ToString("D2")}" + ".png";
-		string result = path + end;
-		return result;
+		return "game/Stage1/" + pSortName + "_" + pItemIndex.ToString("D2") + ".png";
 	}
 
 	/// <summary>
@@ -619,10 +615,7 @@ public class MakeupPlayer : Player
 	/// </summary>
 	string GetMakeupPath(string pSortName, int pItemIndex, string part)
 	{
-		string path = "game/Stage1/";
-		string end = pSortName + "_" + part + "_" + $"{pItemIndex.ToString("D2")}" + ".png";
-		string result = path + end;
-		return result;
+		return "game/Stage1/" + pSortName + "_" + part + "_" + pItemIndex.ToString("D2") + ".png";
 	}
 
 	void OnChangeEnd(Transform parentNode)
@@ -634,16 +627,14 @@ public class MakeupPlayer : Player
 	void ChangeBrow(int index)
 	{
 		string resPath = "game/Stage1/brow_";
-		string end = $"{index.ToString("D2")}" + ".png";
-		resPath += end;
+		resPath += index.ToString("D2") + ".png";
 		ChangeClothByMesh(resPath, armature, "brow", () => { });
 	}
 
 	void ChangePupil(int index)
 	{
 		string resPath = "game/Stage1/pupil_";
-		string end = $"{index.ToString("D2")}" + ".png";
-		resPath += end;
+		resPath += index.ToString("D2") + ".png";
 		ChangeClothByMesh(resPath, armature, "pupils", () => {
 			Transform pupils = armature.transform.Find("slots/pupils");
 			OnChangeEnd(pupils);

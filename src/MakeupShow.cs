@@ -19,7 +19,7 @@ public class MakeupShow : Player {
 	string sortingLayerName = "Default";
 	protected override void Start () {
 		base.Start ();
-		sortingLayerName = armature.gameObject.GetComponent<Armature> ().sortingLayerName;
+		sortingLayerName = armature.sortingLayerName;
 		// Deferred by 0.1 s so the armature's slot hierarchy exists before children are attached;
 		// the order matters because Makeup() and SetObjectsLayer() use the objects created by
 		// AddEyeline() and AddEyeshadow().
@@ -41,7 +41,7 @@ public class MakeupShow : Player {
 		eyeline.transform.parent = parent;
 		// Z is pulled toward the camera by deltaZ from the slot's own z, so the overlay draws just
 		// in front of the lash it sits on.
-		eyeline.transform.localPosition = new Vector3 (-0.011f, -0.031f, parent.transform.localPosition.z - deltaZ);
+		eyeline.transform.localPosition = new Vector3 (-0.011f, -0.031f, parent.localPosition.z - deltaZ);
 		eyeline.transform.localScale = Vector3.one;
 		eyeline.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, 0));
 		SetSortOrder (eyeline.transform, order);
@@ -58,7 +58,7 @@ public class MakeupShow : Player {
 		// replaced; only the closed-eye copy further down is parented to the eyelid.
 		parent = armature.transform.Find("slots/eyelash_front/eyelash_front");
 		eyeshadow.transform.parent = parent;
-		eyeshadow.transform.localPosition = new Vector3(0, 0.04f, parent.transform.localPosition.z- deltaZ);
+		eyeshadow.transform.localPosition = new Vector3(0, 0.04f, parent.localPosition.z- deltaZ);
 		eyeshadow.transform.localScale = Vector3.one;
 		eyeshadow.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(eyeshadow.transform, order);
@@ -70,7 +70,7 @@ public class MakeupShow : Player {
 		eyeshadowClose.SetActive(true);
 		parent = armature.transform.Find("slots/eyelid/eyelid");
 		eyeshadowClose.transform.parent = parent;
-		eyeshadowClose.transform.localPosition = new Vector3(0, 0.04f, parent.transform.localPosition.z- deltaZ);
+		eyeshadowClose.transform.localPosition = new Vector3(0, 0.04f, parent.localPosition.z- deltaZ);
 		eyeshadowClose.transform.localScale = Vector3.one;
 		eyeshadowClose.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 		SetSortOrder(eyeshadowClose.transform, order);
@@ -129,66 +129,49 @@ public class MakeupShow : Player {
     }
 	private string GetMakeupPath(string pSortName, int pItemIndex)
 	{
-		string prefix = "game/Stage1/";
-
-		string s_part1 = pSortName;
 		// Example: ("brow", 3) gives "game/Stage1/brow_03.png"; "D2" pads to two digits, and
 		// indexes of 100 or more come out with three.
-		string s_part2 = string.Format("{0}", pItemIndex.ToString("D2"));
-		string s_part3 = ".png";
-		string s = s_part1 + "_" + s_part2 + s_part3;
-		s = prefix + s;
-		return s;
+		return "game/Stage1/" + pSortName + "_" + pItemIndex.ToString("D2") + ".png";
 	}
 	private string GetMakeupPath(string pSortName, int pItemIndex,string part)
 	{
-		string prefix = "game/Stage1/";
-
-		string s_part1 = pSortName;
-		string s_part2 = string.Format("{0}", pItemIndex.ToString("D2"));
-		string s_part3 = ".png";
 		// Example: ("mouth", 5, "u") gives "game/Stage1/mouth_u_05.png".
-		string s = s_part1 +"_"+part +"_" +  s_part2 + s_part3;
-		s = prefix + s;
-		return s;
+		return "game/Stage1/" + pSortName + "_" + part + "_" + pItemIndex.ToString("D2") + ".png";
 	}
 	private void ChangeBrow(string pSortName, int pItemIndex){
-		string s = GetMakeupPath(pSortName, pItemIndex);
-		ChangeClothByMesh(s, armature, "brow",()=>{
+		string path = GetMakeupPath(pSortName, pItemIndex);
+		ChangeClothByMesh(path, armature, "brow",()=>{
 
 		});
 	}
 	private void ChangeEyelash(string pSortName, int pItemIndex){
-		string s = GetMakeupPath(pSortName,pItemIndex);
-		ChangeClothByFrame(s, armature, "eyelash_front", () => {
+		string path = GetMakeupPath(pSortName,pItemIndex);
+		ChangeClothByFrame(path, armature, "eyelash_front", () => {
 
 		});
 	}
 	private void ChangeEyeshadow(string pSortName, int pItemIndex){
-		string s = GetMakeupPath(pSortName, pItemIndex);
-		eyeshadow.GetComponent<DynamicAsset> ().url = s;
-		eyeshadowClose.GetComponent<DynamicAsset> ().url = s;
+		string path = GetMakeupPath(pSortName, pItemIndex);
+		eyeshadow.GetComponent<DynamicAsset> ().url = path;
+		eyeshadowClose.GetComponent<DynamicAsset> ().url = path;
 	}
 	private void ChangePupil(int index)
 	{
 		string path = "game/Stage1/pupil_";
-		string s_part3 = string.Format("{0}", index.ToString("D2")) + ".png";
-		path += s_part3;
+		path += index.ToString("D2") + ".png";
 		ChangeClothByMesh(path, armature, "pupils", () => {
 		});
 	}
 	private void ChangeMouth(int index)
 	{
 		string path = "game/Stage1/mouth_d_";
-		string s_part3 = string.Format("{0}", index.ToString("D2")) + ".png";
-		path += s_part3;
+		path += index.ToString("D2") + ".png";
 		// One mouth choice updates two slots, lower and upper, with the same index.
 		ChangeClothByMesh(path, armature, "mouth_down", () => {
 
 		});
 		path = "game/Stage1/mouth_u_";
-		s_part3 = string.Format("{0}", index.ToString("D2")) + ".png";
-		path += s_part3;
+		path += index.ToString("D2") + ".png";
 		ChangeClothByMesh(path, armature, "mouth_up", () => {
 
 		});
@@ -196,8 +179,7 @@ public class MakeupShow : Player {
 	private void ChangeBlusher(int index)
 	{
 		string path = "game/Stage1/blusher_";
-		string s_part3 = string.Format("{0}", index.ToString("D2")) + ".png";
-		path += s_part3;
+		path += index.ToString("D2") + ".png";
 		ChangeClothByMesh(path, armature, "blusher", () => {
 
 		});
