@@ -49,7 +49,7 @@ public class DressupPlayer : Player
 	{
 		base.Start();
 
-        sortingLayerName = armature.gameObject.GetComponent<Bones2D.Armature>().sortingLayerName;
+        sortingLayerName = armature.sortingLayerName;
 
         // The 0.1 second delay runs the setup after Start of other components; the attach points
         // are looked up by slot path under the armature, so these calls depend on that hierarchy
@@ -120,7 +120,6 @@ public class DressupPlayer : Player
     public void SetClothZ()
     {
         Transform body = armature.transform.Find("slots/body_1/body_1");
-        Transform forearmL = armature.transform.Find("slots/forearm_l/forearm_l");
         Transform armL = armature.transform.Find("slots/arm_l/arm_l");
 
         // The coat is a child of the body, so the body offset is subtracted to turn the arm depth
@@ -159,7 +158,7 @@ public class DressupPlayer : Player
         clothLeftForeArm.transform.parent = forearmL;
         // The left forearm z adds the coat's own local z, unlike the other sleeves, so this sleeve
         // sits relative to the coat depth.
-        clothLeftForeArm.transform.localPosition = new Vector3(0.18f, 0.22f, forearmL.transform.localPosition.z - deltaZ + cloth.transform.localPosition.z);
+        clothLeftForeArm.transform.localPosition = new Vector3(0.18f, 0.22f, forearmL.localPosition.z - deltaZ + cloth.transform.localPosition.z);
         clothLeftForeArm.transform.localScale = Vector3.one;
         clothLeftForeArm.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -21.198f));
         clothLeftForeArm.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -171,7 +170,7 @@ public class DressupPlayer : Player
         clothRightForeArm.transform.parent = forearmR;
         // Every sleeve takes its depth from the left forearm slot, not its own, so all sleeves
         // share one z offset.
-        clothRightForeArm.transform.localPosition = new Vector3(0.18f, -0.23f, forearmL.transform.localPosition.z - deltaZ);
+        clothRightForeArm.transform.localPosition = new Vector3(0.18f, -0.23f, forearmL.localPosition.z - deltaZ);
         clothRightForeArm.transform.localScale = Vector3.one;
         clothRightForeArm.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -161.2f));
         clothRightForeArm.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -181,7 +180,7 @@ public class DressupPlayer : Player
         Transform armL = armature.transform.Find("slots/arm_l/arm_l");
         clothLeftArm = GameObject.Instantiate(clothLeftArmPrefab);
         clothLeftArm.transform.parent = armL;
-        clothLeftArm.transform.localPosition = new Vector3(0, 0, forearmL.transform.localPosition.z - deltaZ);
+        clothLeftArm.transform.localPosition = new Vector3(0, 0, forearmL.localPosition.z - deltaZ);
         clothLeftArm.transform.localScale = Vector3.one;
         clothLeftArm.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 60.734f));
         clothLeftArm.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -191,7 +190,7 @@ public class DressupPlayer : Player
         Transform armR = armature.transform.Find("slots/arm_r/arm_r");
         clothRightArm = GameObject.Instantiate(clothRightArmPrefab);
         clothRightArm.transform.parent = armR;
-        clothRightArm.transform.localPosition = new Vector3(0.02f, 0.09f, forearmL.transform.localPosition.z - deltaZ);
+        clothRightArm.transform.localPosition = new Vector3(0.02f, 0.09f, forearmL.localPosition.z - deltaZ);
         clothRightArm.transform.localScale = Vector3.one;
         clothRightArm.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -33.669f));
         clothRightArm.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -211,7 +210,7 @@ public class DressupPlayer : Player
         hatFront = GameObject.Instantiate(hatFrontPrefab);
         hatFront.transform.parent = faceFront;
         // The half hat also uses the front face depth, so both hats share one z.
-        hatFront.transform.localPosition = new Vector3(0, 1.64f, faceFront.transform.localPosition.z - deltaZ);
+        hatFront.transform.localPosition = new Vector3(0, 1.64f, faceFront.localPosition.z - deltaZ);
         hatFront.transform.localScale = Vector3.one;
         hatFront.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         hatFront.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -221,7 +220,7 @@ public class DressupPlayer : Player
         Transform faceHalf = armature.transform.Find("slots/face_front/face_half");
         hatHalf = GameObject.Instantiate(hatHalfPrefab);
         hatHalf.transform.parent = faceHalf;
-        hatHalf.transform.localPosition = new Vector3(0, 1.64f, faceFront.transform.localPosition.z - deltaZ);
+        hatHalf.transform.localPosition = new Vector3(0, 1.64f, faceFront.localPosition.z - deltaZ);
         hatHalf.transform.localScale = Vector3.one;
         hatHalf.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         hatHalf.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -238,7 +237,7 @@ public class DressupPlayer : Player
         leftWS.transform.parent = forearmL;
         // Wrist straps sit half a deltaZ in front of their forearm, behind the coat sleeves offset
         // by a full deltaZ.
-        leftWS.transform.localPosition = new Vector3(-0.35f, -0.35f, forearmL.transform.localPosition.z - 0.00005f);
+        leftWS.transform.localPosition = new Vector3(-0.35f, -0.35f, forearmL.localPosition.z - 0.00005f);
         leftWS.transform.localScale = Vector3.one;
         leftWS.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -57.969f));
         leftWS.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -248,7 +247,7 @@ public class DressupPlayer : Player
         Transform forearmR = armature.transform.Find("slots/forearm_r/forearm_r");
         rightWS = GameObject.Instantiate(rightWSPrefab);
         rightWS.transform.parent = forearmR;
-        rightWS.transform.localPosition = new Vector3(-0.32f, 0.52f, forearmR.transform.localPosition.z - 0.00005f);
+        rightWS.transform.localPosition = new Vector3(-0.32f, 0.52f, forearmR.localPosition.z - 0.00005f);
         rightWS.transform.localScale = Vector3.one;
         rightWS.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 19.076f));
         rightWS.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -266,7 +265,7 @@ public class DressupPlayer : Player
         Transform faceFront = armature.transform.Find("slots/face_front/face_front");
         frontLeftRing = GameObject.Instantiate(frontRingPrefab);
         frontLeftRing.transform.parent = faceFront;
-        frontLeftRing.transform.localPosition = new Vector3(1.18f, -1.12f, faceFront.transform.localPosition.z - 0.00005f);
+        frontLeftRing.transform.localPosition = new Vector3(1.18f, -1.12f, faceFront.localPosition.z - 0.00005f);
         frontLeftRing.transform.localScale = Vector3.one;
         frontLeftRing.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         frontLeftRing.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -275,7 +274,7 @@ public class DressupPlayer : Player
 
         frontRightRing = GameObject.Instantiate(frontRingPrefab);
         frontRightRing.transform.parent = faceFront;
-        frontRightRing.transform.localPosition = new Vector3(-1.18f, -1.12f, faceFront.transform.localPosition.z - 0.00005f);
+        frontRightRing.transform.localPosition = new Vector3(-1.18f, -1.12f, faceFront.localPosition.z - 0.00005f);
         frontRightRing.transform.localScale = Vector3.one;
         frontRightRing.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         frontRightRing.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -285,7 +284,7 @@ public class DressupPlayer : Player
         Transform faceHalf = armature.transform.Find("slots/face_front/face_half");
         halfLeftRing = GameObject.Instantiate(halfRingPrefab);
         halfLeftRing.transform.parent = faceHalf;
-        halfLeftRing.transform.localPosition = new Vector3(1.15f, -0.98f, faceHalf.transform.localPosition.z - 0.00005f);
+        halfLeftRing.transform.localPosition = new Vector3(1.15f, -0.98f, faceHalf.localPosition.z - 0.00005f);
         halfLeftRing.transform.localScale = Vector3.one;
         halfLeftRing.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         halfLeftRing.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -296,7 +295,7 @@ public class DressupPlayer : Player
         halfRightRing.transform.parent = faceHalf;
         // This one ring is placed behind its slot with +deltaZ, while the other three sit in
         // front.
-        halfRightRing.transform.localPosition = new Vector3(-1.023f, -0.89f, faceHalf.transform.localPosition.z + deltaZ);
+        halfRightRing.transform.localPosition = new Vector3(-1.023f, -0.89f, faceHalf.localPosition.z + deltaZ);
         halfRightRing.transform.localScale = Vector3.one;
         halfRightRing.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         halfRightRing.GetComponent<SpriteRenderer>().sortingOrder = orderInLayer;
@@ -386,7 +385,6 @@ public class DressupPlayer : Player
 
     void ChangeDeco(int index)
     {
-        string path = "game/Stage2/d";
         // Decoration numbers are split by index mod 3: 1 gives wrist straps, 0 gives hats, 2 gives
         // rings. Other numbers change nothing.
         switch (index)
@@ -503,19 +501,19 @@ public class DressupPlayer : Player
         //Left
         for (int i = 0; i < 3; i++)
         {
-            int index_i = i + 1;
-            string lace = "lace_l_" + index_i + "_" + index.ToString("D2") + ".png";
+            int laceIndex = i + 1;
+            string lace = "lace_l_" + laceIndex + "_" + index.ToString("D2") + ".png";
             string pathLa = path + lace;
             Debug.Log("path: " + pathLa);
-            ChangeClothByFrame(pathLa, armature, "lace_l_" + index_i, () =>
+            ChangeClothByFrame(pathLa, armature, "lace_l_" + laceIndex, () =>
             {
             });
 
             //Right
-            lace = "lace_r_" + index_i + "_" + index.ToString("D2") + ".png";
+            lace = "lace_r_" + laceIndex + "_" + index.ToString("D2") + ".png";
             pathLa = path + lace;
             Debug.Log("path: " + pathLa);
-            ChangeClothByFrame(pathLa, armature, "lace_r_" + index_i, () =>
+            ChangeClothByFrame(pathLa, armature, "lace_r_" + laceIndex, () =>
             {
             });
         }
@@ -531,20 +529,20 @@ public class DressupPlayer : Player
         bool effectPlayed = false;
         for (int i = 0; i < 3; i++)
         {
-            int index_i = i + 1;
-            string path = "game/Stage2/shoes_" + index_i + "_";
+            int partIndex = i + 1;
+            string path = "game/Stage2/shoes_" + partIndex + "_";
             path += index.ToString("D2") + ".png";
             // Image numbers 2 and 3 go to slots 3 and 2, matching the swapped slot numbering in
             // the armature.
-            int smartIndex = index_i;
-            if (index_i == 2)
-                smartIndex = 3;
-            else if (index_i == 3)
-                smartIndex = 2;
+            int slotIndex = partIndex;
+            if (partIndex == 2)
+                slotIndex = 3;
+            else if (partIndex == 3)
+                slotIndex = 2;
 
             // Each pass on the left shoe has a callback; the first part loaded plays the effect,
             // once a change.
-            ChangeClothByFrame(path, armature, "shoes_l_" + smartIndex, () =>
+            ChangeClothByFrame(path, armature, "shoes_l_" + slotIndex, () =>
             {
                 if (effectPlayed) return;
                 effectPlayed = true;
@@ -554,10 +552,10 @@ public class DressupPlayer : Player
 
             // Right shoe images put "_r_" after the part number: part 1, index 12 gives
             // shoes_1_r_12.png.
-            path = "game/Stage2/shoes_" + index_i + "_r_";
+            path = "game/Stage2/shoes_" + partIndex + "_r_";
             path += index.ToString("D2") + ".png";
 
-            ChangeClothByFrame(path, armature, "shoes_r_" + smartIndex, () =>
+            ChangeClothByFrame(path, armature, "shoes_r_" + slotIndex, () =>
             {
             });
         }
