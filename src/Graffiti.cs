@@ -204,12 +204,12 @@ public class Graffiti : BaseLayer {
                 // CheckMouseOnUI is tested with the shared isOnUI flag cleared, and the flag is
                 // then put back. This way the test does not see a value left behind by other code,
                 // and other code does not see a value changed here.
-                bool b = InputUtil.isOnUI;
+                bool wasOnUI = InputUtil.isOnUI;
                 InputUtil.isOnUI = false;
                 if ( !InputUtil.CheckMouseOnUI() ) {
                     handleAerosol = true;
                 }
-                InputUtil.isOnUI = b;
+                InputUtil.isOnUI = wasOnUI;
                 if (aerosolPainter && handleAerosol) {
                     SetPenPos();
 
@@ -263,10 +263,10 @@ public class Graffiti : BaseLayer {
         AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("button_camera.mp3", true));
         Texture2D tex = capturer.TakePhoto();
 
-        Texture2D tex1 = photoPreView.transform.Find("bg/photo").GetComponent<Image>().sprite.texture;
+        Texture2D oldTexture = photoPreView.transform.Find("bg/photo").GetComponent<Image>().sprite.texture;
         // The old preview texture is destroyed before it is replaced, so repeated photos do not
         // pile up textures in memory. The placeholder's texture is an asset and is left alone.
-        DestroyImmediate(tex1);
+        DestroyImmediate(oldTexture);
         Sprite sprite = Sprite.Create(tex, new Rect(Vector2.zero, new Vector2(tex.width, tex.height)), new Vector2(0.5f, 0.5f));  
         photoPreView.transform.Find("bg/photo").GetComponent<Image>().sprite = sprite;
         string path = GameData.instance.getPhotoSaveToSharePath();
@@ -423,8 +423,8 @@ public class Graffiti : BaseLayer {
     }
 
     void SprayWater() {
-        GameObject gameObject = oldGraffiti.transform.Find( "water" ).gameObject;
-        Color color = gameObject.GetComponent<SpriteRenderer>().color;
+        GameObject water = oldGraffiti.transform.Find( "water" ).gameObject;
+        Color color = water.GetComponent<SpriteRenderer>().color;
         Debug.Log( "OnTowelIn.color: " + color.a );
         // At full water alpha the cleaner is sent out and the towel is brought in. Anything
         // already reached stays as it is if the cleaner leaves early, because OnClearOut only
@@ -444,20 +444,20 @@ public class Graffiti : BaseLayer {
             // Each tick raises the alpha by 1 / (3 / 0.1) = 1/30. With the 0.1 s InvokeRepeating
             // period, a full spray takes about 3 seconds of keeping the cleaner over the wall. The
             // zero-length DOFade sets the alpha at once.
-            gameObject.GetComponent<SpriteRenderer>().DOFade(  color.a + 1f / ( waterOffTime / repeatTime ), 0f );
+            water.GetComponent<SpriteRenderer>().DOFade(  color.a + 1f / ( waterOffTime / repeatTime ), 0f );
         }
 
     }
 
     void TowelWater() {
-        GameObject gameObject = oldGraffiti.transform.Find( "water" ).gameObject;
-        Color color = gameObject.GetComponent<SpriteRenderer>().color;
+        GameObject water = oldGraffiti.transform.Find( "water" ).gameObject;
+        Color color = water.GetComponent<SpriteRenderer>().color;
         Debug.Log( "OnTowelIn.color: " + color.a );
         // The test is against 0.01 and not 0, because lowering by 1/30 in float steps may never
         // land exactly on zero.
         if (color.a <= 0.01) {
             CancelInvoke( "TowelWater" );
-            gameObject.SetActive( false );
+            water.SetActive( false );
             InteractionUtile.instance.DisableDragAndCollider( towel );
             UIManager.instance.ExitScene(towel, UIManager.Direction.Right);
             AudioManager.Instance.StopMusicByPath(AudioPathManager.Instance.GetSoundPath( "blusher_use"));
@@ -479,7 +479,7 @@ public class Graffiti : BaseLayer {
         } else {
             // The water overlay and the old graffiti each fade by 1/30 per tick, the same rate
             // used by SprayWater. Wiping off the water therefore wipes off the old graffiti too.
-            gameObject.GetComponent< SpriteRenderer >().color = new Color( color.r, color.g, color.b, color.a - 1f / ( waterOffTime / repeatTime ) );
+            water.GetComponent< SpriteRenderer >().color = new Color( color.r, color.g, color.b, color.a - 1f / ( waterOffTime / repeatTime ) );
             color = oldGraffiti.GetComponent<SpriteRenderer>().color;
             oldGraffiti.GetComponent<SpriteRenderer>().DOFade(  color.a - 1f / ( waterOffTime / repeatTime ), 0f );
         }
@@ -496,23 +496,23 @@ public class Graffiti : BaseLayer {
     }
 
     public void OnOpenTrahcan(GameObject go) {
-        GameObject tmp = go.GetComponent<ColliderEvent>().colliderTarget.gameObject;
-        if (tmp.name.Contains( "trash_" )) {
+        GameObject trashItem = go.GetComponent<ColliderEvent>().colliderTarget.gameObject;
+        if (trashItem.name.Contains( "trash_" )) {
             FingerScript.HideFinger( finger );
-            InteractionUtile.instance.DisableDragAndCollider( tmp );
+            InteractionUtile.instance.DisableDragAndCollider( trashItem );
 
-            tmp.transform.Find ("arrow").gameObject.SetActive( false );
+            trashItem.transform.Find ("arrow").gameObject.SetActive( false );
             // The trash piece first goes to 1 unit above the can. Its sorting order is then
             // lowered so it falls in behind the can's rim as it shrinks into it.
-            tmp.transform.DOLocalMove( new Vector3(go.transform.position.x, go.transform.position.y + 1f, 0f), 1f ).OnComplete(() => {
-                tmp.GetComponent<SpriteRenderer>().sortingOrder = 2;
-                tmp.transform.DOLocalMove( trashcan.transform.localPosition, 0.5f );
-                tmp.transform.DOScale( 0f, 0.5f ).OnComplete(() => {
+            trashItem.transform.DOLocalMove( new Vector3(go.transform.position.x, go.transform.position.y + 1f, 0f), 1f ).OnComplete(() => {
+                trashItem.GetComponent<SpriteRenderer>().sortingOrder = 2;
+                trashItem.transform.DOLocalMove( trashcan.transform.localPosition, 0.5f );
+                trashItem.transform.DOScale( 0f, 0.5f ).OnComplete(() => {
                     AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath( "put dish"));
                     // The object is destroyed so its trash array slot reads as null. TrashCleaned
                     // relies on that, so a trash piece must never be deactivated in place of being
                     // destroyed.
-                    DestroyImmediate(tmp);
+                    DestroyImmediate(trashItem);
                     if (TrashCleaned()) {
                         UIManager.instance.ExitScene(trashcan, UIManager.Direction.Left);
                         AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath( "side bar open", true));
@@ -537,7 +537,7 @@ public class Graffiti : BaseLayer {
 
     public void OnTowelIn( GameObject go ) {
         if (go.GetComponent<ColliderEvent>().colliderTarget.gameObject.name == "towel") {
-            InvokeRepeating ("TowelWater", 0.1f, 0.1f);
+            InvokeRepeating ("TowelWater", 0.1f, repeatTime);
         }
     }
 
@@ -549,7 +549,7 @@ public class Graffiti : BaseLayer {
 
     public void OnClearIn( GameObject go ) {
         if (go.GetComponent<ColliderEvent>().colliderTarget.gameObject.name == "cleaner") {
-            InvokeRepeating ("SprayWater", 0.1f, 0.1f);
+            InvokeRepeating ("SprayWater", 0.1f, repeatTime);
         }
     }
 
@@ -590,11 +590,11 @@ public class Graffiti : BaseLayer {
 
         //将图片保存至
         byte[] bytes = texture.EncodeToPNG();
-        string granffitiSavePath = GameData.instance.getGraffitiSavePath();
-        System.IO.File.WriteAllBytes(granffitiSavePath, bytes);
+        string graffitiSavePath = GameData.instance.getGraffitiSavePath();
+        System.IO.File.WriteAllBytes(graffitiSavePath, bytes);
         RenderTexture.active = null;
 
-        GameData.instance.aerosolPath = granffitiSavePath;
+        GameData.instance.aerosolPath = graffitiSavePath;
 
         // The temporary texture is destroyed as soon as its bytes are written. Only the file path
         // is kept, in GameData.
@@ -789,15 +789,15 @@ public class Graffiti : BaseLayer {
 
             if (sprite != null) {
                 GameObject item = Object.Instantiate(scrollItem.gameObject);
-                Transform tmp = item.transform;
-                tmp.SetParent(itemsParent);
-                tmp.localScale = Vector3.one;
+                Transform itemTransform = item.transform;
+                itemTransform.SetParent(itemsParent);
+                itemTransform.localScale = Vector3.one;
 
                 item.name = childCount.ToString();
                 item.SetActive(true);
 
-                tmp.Find("Icon").GetComponentInChildren<Image>().sprite = sprite;
-                tmp.Find("Icon").GetComponentInChildren<Image>().SetNativeSize();
+                itemTransform.Find("Icon").GetComponentInChildren<Image>().sprite = sprite;
+                itemTransform.Find("Icon").GetComponentInChildren<Image>().SetNativeSize();
 
                 ScrollRectItemClickHandle scrollRectItemClickHandle = item.transform.GetComponent<ScrollRectItemClickHandle>();
                 if (scrollRectItemClickHandle == null) {
@@ -825,12 +825,12 @@ public class Graffiti : BaseLayer {
         rect.sizeDelta = new Vector2(gridLayoutGroup.cellSize.x, 
             childCount * (gridLayoutGroup.cellSize.y + gridLayoutGroup.spacing.y) + gridLayoutGroup.padding.top + gridLayoutGroup.padding.bottom);
         
-        Vector2 vec2 = Vector2.zero;
-        vec2.x = 0.0f;
-        vec2.y = 0.5f;
-        rect.pivot = vec2;
-        rect.anchorMin = vec2;
-        rect.anchorMax = vec2;
+        Vector2 pivot = Vector2.zero;
+        pivot.x = 0.0f;
+        pivot.y = 0.5f;
+        rect.pivot = pivot;
+        rect.anchorMin = pivot;
+        rect.anchorMax = pivot;
     }
 
     void ShowSubItems( string pSortName ) {
@@ -850,15 +850,15 @@ public class Graffiti : BaseLayer {
 
             if (sprite != null) {
                 GameObject item = Object.Instantiate(scrollItem.gameObject);
-                Transform tmp = item.transform;
-                tmp.SetParent(subItemsParent);
-                tmp.localScale = Vector3.one;
+                Transform itemTransform = item.transform;
+                itemTransform.SetParent(subItemsParent);
+                itemTransform.localScale = Vector3.one;
 
                 item.name = descIndex.ToString();
                 item.SetActive(true);
 
-                tmp.Find("Icon").GetComponentInChildren<Image>().sprite = sprite;
-                tmp.Find("Icon").GetComponentInChildren<Image>().SetNativeSize();
+                itemTransform.Find("Icon").GetComponentInChildren<Image>().sprite = sprite;
+                itemTransform.Find("Icon").GetComponentInChildren<Image>().SetNativeSize();
 
                 ScrollRectItemClickHandle scrollRectItemClickHandle = item.transform.GetComponent<ScrollRectItemClickHandle>();
                 if (scrollRectItemClickHandle == null) {
@@ -883,27 +883,27 @@ public class Graffiti : BaseLayer {
         // plus the side padding.
         rect.sizeDelta = new Vector2( descIndex * (gridLayoutGroup.cellSize.x + gridLayoutGroup.spacing.x) + gridLayoutGroup.padding.left + gridLayoutGroup.padding.right, gridLayoutGroup.cellSize.y);
         
-        Vector2 vec2 = Vector2.zero;
-        vec2.x = 0.0f;
-        vec2.y = 0.5f;
-        rect.pivot = vec2;
-        rect.anchorMin = vec2;
-        rect.anchorMax = vec2;
+        Vector2 pivot = Vector2.zero;
+        pivot.x = 0.0f;
+        pivot.y = 0.5f;
+        rect.pivot = pivot;
+        rect.anchorMin = pivot;
+        rect.anchorMax = pivot;
     }
 
     bool FullVisibleV( Transform subRect, Transform rect ) {
-        bool bo = false;
-        Vector3[] v1 = new Vector3[ 4 ];
-        Vector3[] v2 = new Vector3[ 4 ];
-        subRect.GetComponent<RectTransform>().GetWorldCorners( v1 );
-        rect.GetComponent<RectTransform>().GetWorldCorners( v2 );
+        bool isVisible = false;
+        Vector3[] subRectCorners = new Vector3[ 4 ];
+        Vector3[] rectCorners = new Vector3[ 4 ];
+        subRect.GetComponent<RectTransform>().GetWorldCorners( subRectCorners );
+        rect.GetComponent<RectTransform>().GetWorldCorners( rectCorners );
         // The item counts as fully visible when it lies between the bottom and top world corners
         // of the viewport, with 5 units of slack. Clicks on items that are partly scrolled out are
         // not acted on.
-        if( v1[0].y > v2[0].y - 5 && v1[2].y < v2[2].y + 5) {
-            bo = true;
+        if( subRectCorners[0].y > rectCorners[0].y - 5 && subRectCorners[2].y < rectCorners[2].y + 5) {
+            isVisible = true;
         }
-        return bo;
+        return isVisible;
     }
 
     public void OnSortToggle( GameObject toggle) {
@@ -949,9 +949,7 @@ public class Graffiti : BaseLayer {
     protected void OnClickItem(GameObject clickedItem) {
         int clickedIndex = int.Parse(clickedItem.name);
 
-        int index = clickedIndex;
-
-        if ( FullVisibleV( clickedItem.transform, scrollRect ) && IapManagerBase.instance.CheckRights( GameData.instance.itemType, index )) {
+        if ( FullVisibleV( clickedItem.transform, scrollRect ) && IapManagerBase.instance.CheckRights( GameData.instance.itemType, clickedIndex )) {
             // Item numbers on screen start at 0, while asset numbers start at 1, so the asset
             // number is the clicked index plus 1.
             itemIndex = clickedIndex + 1;
@@ -988,8 +986,7 @@ public class Graffiti : BaseLayer {
         // This parse hides the itemIndex field. Subtracting 1 and then adding 1 again passes the
         // zero-based sub-item index to Decorate.
         int itemIndex = int.Parse(clickedItem.name);
-        int index = itemIndex;
-        if ( FullVisibleV( clickedItem.transform, subScrollRect ) && IapManagerBase.instance.CheckRights( GameData.instance.subItemType, index )) {
+        if ( FullVisibleV( clickedItem.transform, subScrollRect ) && IapManagerBase.instance.CheckRights( GameData.instance.subItemType, itemIndex )) {
             subItemIndex = itemIndex - 1;
             Decorate(subSortName, subItemIndex + 1);
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("button_common.mp3", true));
@@ -1010,9 +1007,9 @@ public class Graffiti : BaseLayer {
         string iconPath = "ui/UIicon/3/";
         if (sortName == "graffiti") {
             // Graffiti icons use the first colour variant, "_1".
-            iconPath += sortName + "_" + string.Format( "{0}", index.ToString("D1") ) + "_1"; // 1 - first color of every graffiti subitem
+            iconPath += sortName + "_" + index.ToString("D1") + "_1"; // 1 - first color of every graffiti subitem
         } else {
-            iconPath += sortName + "_" + string.Format( "{0}", index.ToString("D1") );
+            iconPath += sortName + "_" + index.ToString("D1");
         }
         // The first aerosol slot shows the reset icon in place of a numbered aerosol icon.
         if (sortName == "aerosol" && index == 1) {
@@ -1153,10 +1150,10 @@ public class Graffiti : BaseLayer {
             GameObject star = Object.Instantiate( Resources.Load<GameObject>("Prefabs/star"));
             star.transform.position = go.transform.position;
             star.transform.localScale = Vector3.one;
-            Vector3 v3 = scoreStar.transform.position;
+            Vector3 scoreStarPos = scoreStar.transform.position;
             // The score only goes up once the star has flown into the score bar. Points shown on
             // the bar therefore lag the click by about one second.
-            star.transform.DOMove( v3, 1f ).OnComplete(() => {
+            star.transform.DOMove( scoreStarPos, 1f ).OnComplete(() => {
                 DestroyImmediate( star );
                 ShowScore( score );
             });

@@ -60,11 +60,7 @@ public class GraffitiShow : MonoBehaviour
 
 			// Waits until the load succeeded; an error has ended the coroutine above, so the
 			// sprite is not replaced.
-			yield return new WaitUntil(() =>
-				{
-					var bl = true;
-					return aerosolLoad == bl;
-				});
+			yield return new WaitUntil(() => aerosolLoad);
 
 			var texture = www.texture;
 			Rect rect = new Rect(0, 0, texture.width, texture.height);
@@ -111,7 +107,7 @@ public class GraffitiShow : MonoBehaviour
 
 	private void ChangeWallColor(int index)
 	{
-		Color[] jotiebaColor = new Color[12]
+		Color[] wallColors = new Color[12]
 		{
 			new Color(255, 17, 0, 255) / 255,
 			new Color(203, 255, 0, 255) / 255,
@@ -129,7 +125,7 @@ public class GraffitiShow : MonoBehaviour
 
 		// Saved indices for the wall color are 1-based: index 1 picks the first of the 12 colors,
 		// and 0 or anything above 12 is out of range.
-		wall.GetComponent<SpriteRenderer>().color = jotiebaColor[index - 1];
+		wall.GetComponent<SpriteRenderer>().color = wallColors[index - 1];
 	}
 
 	private void ChangeGraffiti(int index)
