@@ -67,7 +67,7 @@ public class VCR : MonoBehaviour
 		recording = true ;
 		// Set before the coroutine starts, because StartCoroutine runs the body up to its first
 		// yield at once and the loop would otherwise exit straight away.
-		StartCoroutine(SeriousPhotoes()); 
+		StartCoroutine(CaptureFrames()); 
         startTime = Time.time;
     }
 
@@ -80,7 +80,7 @@ public class VCR : MonoBehaviour
         startTime = endTime = 0;
     }
 
-	public IEnumerator SeriousPhotoes(){
+	public IEnumerator CaptureFrames(){
     	string dir = GameData.instance.getVideoSaveDir() ;
 
         // Old frames are cleared because CreateVideo and PlayVideo count every *.jpg here and load
@@ -95,12 +95,9 @@ public class VCR : MonoBehaviour
 
         Rect captureRect = new Rect(0, 0, Screen.width, Screen.height);
         GameData.instance.frameSize = new Size(captureRect.width, captureRect.height);
-        Size frameSize = GameData.instance.frameSize;
         Size videoFrameSize = GameData.instance.videoFrameSize;
 
-		Debug.Log("SeriousPhotoes begin");
-
-		int startTime=System.DateTime.Now.Second;
+		Debug.Log("CaptureFrames begin");
 
 		RenderTexture rt = new RenderTexture((int)videoFrameSize.width,(int)videoFrameSize.height,0);
         Texture2D t = new Texture2D((int)videoFrameSize.width, (int)videoFrameSize.height, TextureFormat.RGB24, false);
@@ -130,7 +127,7 @@ public class VCR : MonoBehaviour
 		Destroy(rt);
 		Destroy(t);
 
-		Debug.Log("SeriousPhotoes end");
+		Debug.Log("CaptureFrames end");
         Debug.Log("frameCount: " + frameCount);
         // The same callback also fires at the end of CreateVideo, so handlers run after both
         // capture and encoding.
@@ -184,14 +181,14 @@ public class VCR : MonoBehaviour
         finalVideoDir = dir;
     }
 	private IEnumerator CreateVideo(){
-        string dirDeco = GameData.instance.getVideoSaveDir();
+        string frameDir = GameData.instance.getVideoSaveDir();
         // With no frames, nothing is written and OnRecordEnd does not fire.
-        int frameCount = Directory.GetFiles(dirDeco, "*.jpg").Length;
+        int frameCount = Directory.GetFiles(frameDir, "*.jpg").Length;
         Debug.Log("createVideo begin");
         if (frameCount > 0)
         {
             // Frame 0 sets the video size, so every frame is taken to match it.
-            string imgPathTmp = "file://" + dirDeco + 0 + ".jpg";
+            string imgPathTmp = "file://" + frameDir + 0 + ".jpg";
             bool frameSizeGot = false;
             using (WWW wwwTmp = new WWW(imgPathTmp))
             {
@@ -207,7 +204,7 @@ public class VCR : MonoBehaviour
                     frameSizeGot = true;
                 }
             }
-            yield return new WaitUntil(() => frameSizeGot == true);
+            yield return new WaitUntil(() => frameSizeGot);
 
             GameData.instance.generateVideoName();
             string path = GameData.instance.getOriVideoSavePath();
@@ -220,7 +217,7 @@ public class VCR : MonoBehaviour
             for (int i = 0; i < frameCount; ++i)
             {
                 Mat mat = new Mat((int)frameSize.height, (int)frameSize.width, CvType.CV_8UC4);
-                string imgPath = "file://" + dirDeco + i + ".jpg";
+                string imgPath = "file://" + frameDir + i + ".jpg";
                 using (WWW www = new WWW(imgPath))
                 {
                     yield return www;

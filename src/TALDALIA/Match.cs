@@ -75,7 +75,6 @@ public class Match : BaseLayer
 		rehearseUI.SetActive (false);
 		stage.transform.localPosition = Vector3.zero;
 		stageUI.transform.localPosition = Vector3.zero;
-		stageUI.transform.localPosition = Vector3.zero;
 
 		stage.ShowStage ();
 	}
