@@ -1059,7 +1059,7 @@ public class Graffiti : BaseLayer {
     }
 
     void ChangeWallColor(int index) {
-        Color[] color = new Color[] {
+        Color[] colors = new Color[] {
             new Color( 255f, 17f, 0f, 255f ) / 255f,
             new Color( 203f, 255f, 0f, 255f ) / 255f,
             new Color( 255f, 123f, 0f, 255f ) / 255f,
@@ -1074,7 +1074,7 @@ public class Graffiti : BaseLayer {
             new Color( 85f, 255f, 0f, 255f ) / 255f
         };
         // index is 1-based, so it must be between 1 and 12.
-        wall.GetComponent<SpriteRenderer>().color = color[index - 1];
+        wall.GetComponent<SpriteRenderer>().color = colors[index - 1];
         PlayOKParticles( wall.transform, Vector3.zero );
     }
 
@@ -1103,7 +1103,7 @@ public class Graffiti : BaseLayer {
     }
 
     void UseAerosol(int index) {
-        Color[] color = new Color[] {
+        Color[] colors = new Color[] {
             new Color( 0f, 255f, 235f, 255f ) / 255f,
             new Color( 87f, 255f, 0f, 255f ) / 255f,
             new Color( 80f, 69f, 255f, 255f ) / 255f,
@@ -1125,7 +1125,7 @@ public class Graffiti : BaseLayer {
             aerosolPenPos = aerosolPen.transform.position;
             // The colour is applied, and spraying turned on, only once the pen has arrived, so the
             // player cannot paint while it is still moving.
-            aerosolPainter.penColor = color[index - 1];
+            aerosolPainter.penColor = colors[index - 1];
             usingAerosol = true;
         });
     }

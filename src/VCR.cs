@@ -107,8 +107,8 @@ public class VCR : MonoBehaviour
 			// ReadPixels reads from the active RenderTexture, so rt must be active before each
 			// read.
 			RenderTexture.active = rt;
-			Rect lRect = new Rect(captureRect.x, captureRect.y, (int)videoFrameSize.width, (int)videoFrameSize.height);
-			t.ReadPixels(lRect, 0, 0, false);
+			Rect readRect = new Rect(captureRect.x, captureRect.y, (int)videoFrameSize.width, (int)videoFrameSize.height);
+			t.ReadPixels(readRect, 0, 0, false);
 			t.Apply();
 			byte[] bytes = t.EncodeToJPG();
 
